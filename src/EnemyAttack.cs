@@ -2,7 +2,6 @@ using UnityEngine;
 using MTD.Business;
 using MTD.Views;
 using MTD.Managers;
-using MTD.Interfaces;
 using Melsatra;
 
 /// <summary>

@@ -4,6 +4,7 @@ using MTD.Business;
 using MTD.Models;
 using UnityEngine;
 using System;
+using System.Collections.ObjectModel;
 
 namespace MTD.Services {
     /// <summary>

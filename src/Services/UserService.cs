@@ -7,7 +7,6 @@ using UnityEngine;
 using System.Linq;
 using System.Collections;
 using MTD.Models;
-using MTD.UI;
 using MTD.Controllers;
 using System;
 using Facebook.Unity;
@@ -15,9 +14,7 @@ using MTD.Managers;
 using Melsatra.AdsService;
 using Melsatra.TrackEventService;
 using MTD.Business;
-using Stores.DataModel;
 using UnityEngine.UI;
-using Purchasing.DataModel;
 
 namespace MTD.Services
 {

@@ -6,7 +6,6 @@ using Melsatra.AdsService;
 using MTD.Controllers;
 using MTD.Models;
 using MTD.Services;
-using MTD.Views.Advertisement;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using DG.Tweening;
 using Melsatra;
 
 using MTD.Business;
-using Modules.UI;
 
 namespace MTD.Views
 {

@@ -8,7 +8,6 @@ using DG.Tweening;
 using Melsatra;
 
 using MTD.Business;
-using Modules.Notify;
 
 namespace MTD.Views
 {

@@ -1,0 +1,7 @@
+namespace MTD.Business
+{
+    public class UIText : LocalizedText
+    {
+        public string UITextName { get; set; }
+    }
+}

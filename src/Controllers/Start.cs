@@ -1,0 +1,1 @@
+namespace MTD.Controllers { internal class Placeholder { } }

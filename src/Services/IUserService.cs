@@ -1,0 +1,6 @@
+namespace MTD.Services
+{
+    public interface IUserService
+    {
+    }
+}

@@ -1,0 +1,1 @@
+namespace Facebook.Unity { internal class Placeholder { } }
