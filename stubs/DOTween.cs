@@ -33,17 +33,11 @@ namespace DG.Tweening
 
         public bool IsActive() { return active; }
         public bool IsPlaying() { return active && playing; }
-        public float Duration(bool includeLoops = true) { return includeLoops ? FullDuration - delay : duration; }
         public void Pause() { playing = false; }
         public void Play() { playing = true; }
 
         /// <summary>With complete, jumps to the end first (OnComplete fires unless the loops are infinite).</summary>
-        public void Kill(bool complete = false)
-        {
-            if (!active) return;
-            if (complete) Complete();
-            active = false;
-        }
+        public void Kill(bool complete = false) { if (active && complete) Complete(); active = false; }
 
         public void Complete()
         {
@@ -57,13 +51,7 @@ namespace DG.Tweening
 
         internal bool TargetDestroyed { get { return target is UnityEngine.Object o && !o; } }
 
-        internal void Tick(float dt)
-        {
-            if (!active || !playing) return;
-            if (TargetDestroyed) { active = false; return; }
-            _elapsed += dt;
-            GotoTotal(_elapsed);
-        }
+        internal void Tick(float dt) { if (active && playing) GotoTotal(_elapsed + dt); }
 
         /// <summary>Moves to a time since the start (delay and loops included), firing callbacks.</summary>
         internal void GotoTotal(float total)
@@ -91,8 +79,7 @@ namespace DG.Tweening
 
         internal static void Fire(TweenCallback cb)
         {
-            if (cb == null) return;
-            try { cb(); }
+            try { cb?.Invoke(); }
             catch (Exception e) { EngineLoop.Report(e); }
         }
 
@@ -152,10 +139,7 @@ namespace DG.Tweening
         {
             this.target = target;
             this.duration = duration;
-            _get = get;
-            _set = set;
-            _end = end;
-            _punch = punch;
+            (_get, _set, _end, _punch) = (get, set, end, punch);
             Capture();
         }
 
@@ -205,25 +189,29 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t) { _lastStart = duration; return Add(duration, t, null); }
         public Sequence Join(Tween t) { return Add(_lastStart, t, null); }
-        public Sequence Insert(float atPosition, Tween t) { return Add(atPosition, t, null); }
         public Sequence AppendInterval(float interval) { _lastStart = duration; duration += interval; return this; }
         public Sequence AppendCallback(TweenCallback callback) { return Add(duration, null, callback); }
-        public Sequence InsertCallback(float atPosition, TweenCallback callback) { return Add(atPosition, null, callback); }
 
         internal override void Goto(float position, int loop)
         {
-            if (loop != _loop && loopType != LoopType.Yoyo)
+            bool yoyo = loopType == LoopType.Yoyo;
+            if (loop != _loop)
             {
-                _loop = loop;
-                for (int i = _items.Count - 1; i >= 0; i--)
+                if (_loop >= 0) Drive(yoyo && _loop % 2 == 1 ? 0f : duration); // finish the loop left behind
+                for (int i = _items.Count - 1; i >= 0 && _loop >= 0 && !yoyo; i--)
                 {
                     var it = _items[i];
                     if (it.touched && it.tween != null) { it.tween.Goto(0f, 0); it.tween.Rewind(); }
                     it.touched = false;
                 }
+                _loop = loop;
             }
             float t = duration > 0f ? Eased(Mathf.Clamp01(position / duration)) * duration : 0f;
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) t = duration - t;
+            Drive(yoyo && loop % 2 == 1 ? duration - t : t);
+        }
+
+        private void Drive(float t)
+        {
             foreach (var it in _items.ToArray())
             {
                 if (t < it.start && !it.touched) continue;
@@ -258,7 +246,7 @@ namespace DG.Tweening
         {
             int n = 0;
             foreach (var t in Tweens.ToArray())
-                if (t.active && Equals(t.target, target)) { t.Kill(complete); n++; }
+                if (t.active && target != null && Equals(t.target, target)) { t.Kill(complete); n++; }
             Tweens.RemoveAll(t => !t.active);
             return n;
         }
@@ -281,134 +269,78 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease == Ease.Unset ? Ease.OutQuad : ease; return t; }
 
         /// <summary>loops = -1 repeats forever.</summary>
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
-        {
-            t.loops = loops == 0 ? 1 : loops;
-            t.loopType = loopType;
-            return t;
-        }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
 
         /// <summary>true: the tween runs on unscaled time (keeps going while timeScale is 0).</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = delay;
-            if (delay > 0f) t.captured = false;
-            return t;
-        }
-
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
+        /// <summary>The start value is taken again when the delay is over.</summary>
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; t.captured = delay <= 0f; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
     }
 
     public static class ShortcutExtensions
     {
-        private static Tweener To(object target, float duration, Func<float[]> get, Action<float[]> set, float[] end, bool punch = false)
+        private static Tweener To(object target, float duration, Func<float> get, Action<float> set, float end)
         {
-            return DOTween.Add(new Tweener(target, duration, get, set, end, punch));
+            return DOTween.Add(new Tweener(target, duration, () => new[] { get() }, v => set(v[0]), new[] { end }));
         }
 
-        private static float[] V(Vector3 v) { return new[] { v.x, v.y, v.z }; }
-        private static Vector3 V(float[] a) { return new Vector3(a[0], a[1], a[2]); }
+        private static Tweener To(object target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end, bool punch = false)
+        {
+            return DOTween.Add(new Tweener(target, duration, () => { var v = get(); return new[] { v.x, v.y, v.z }; },
+                v => set(new Vector3(v[0], v[1], v[2])), new[] { end.x, end.y, end.z }, punch));
+        }
+
+        private static Vector3 SetX(Vector3 p, float x) { p.x = x; return p; }
+        private static Vector3 SetY(Vector3 p, float y) { p.y = y; return p; }
 
         public static Tweener DOFade(this CanvasGroup g, float endValue, float duration)
-        {
-            return To(g, duration, () => new[] { g.alpha }, v => g.alpha = v[0], new[] { endValue });
-        }
-
+            => To(g, duration, () => g.alpha, v => g.alpha = v, endValue);
         public static Tweener DOFade(this Graphic g, float endValue, float duration)
-        {
-            return To(g, duration, () => new[] { g.color.a }, v => { var c = g.color; c.a = v[0]; g.color = c; }, new[] { endValue });
-        }
+            => To(g, duration, () => g.color.a, v => g.color = new Color(g.color.r, g.color.g, g.color.b, v), endValue);
+        public static Tweener DOFillAmount(this Image image, float endValue, float duration)
+            => To(image, duration, () => image.fillAmount, v => image.fillAmount = v, endValue);
 
         public static Tweener DOColor(this Graphic g, Color endValue, float duration)
         {
-            return To(g, duration, () => new[] { g.color.r, g.color.g, g.color.b, g.color.a },
-                v => g.color = new Color(v[0], v[1], v[2], v[3]), new[] { endValue.r, endValue.g, endValue.b, endValue.a });
-        }
-
-        public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration)
-        {
-            return To(r, duration, () => new[] { r.color.a }, v => { var c = r.color; c.a = v[0]; r.color = c; }, new[] { endValue });
-        }
-
-        public static Tweener DOFillAmount(this Image image, float endValue, float duration)
-        {
-            return To(image, duration, () => new[] { image.fillAmount }, v => image.fillAmount = v[0], new[] { endValue });
+            return DOTween.Add(new Tweener(g, duration, () => new[] { g.color.r, g.color.g, g.color.b, g.color.a },
+                v => g.color = new Color(v[0], v[1], v[2], v[3]), new[] { endValue.r, endValue.g, endValue.b, endValue.a }));
         }
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
-        {
-            return To(t, duration, () => V(t.localScale), v => t.localScale = V(v), V(endValue));
-        }
-
-        public static Tweener DOScale(this Transform t, float endValue, float duration) { return t.DOScale(new Vector3(endValue, endValue, endValue), duration); }
-
+            => To(t, duration, () => t.localScale, v => t.localScale = v, endValue);
+        public static Tweener DOScale(this Transform t, float endValue, float duration)
+            => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
-        {
-            return To(t, duration, () => V(t.position), v => t.position = V(v), V(endValue));
-        }
-
-        /// <summary>Only x is set, so a DOMoveY on the same transform can run alongside.</summary>
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration)
-        {
-            return To(t, duration, () => new[] { t.position.x }, v => { var p = t.position; p.x = v[0]; t.position = p; }, new[] { endValue });
-        }
-
-        public static Tweener DOMoveY(this Transform t, float endValue, float duration)
-        {
-            return To(t, duration, () => new[] { t.position.y }, v => { var p = t.position; p.y = v[0]; t.position = p; }, new[] { endValue });
-        }
-
+            => To(t, duration, () => t.position, v => t.position = v, endValue);
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
-        {
-            return To(t, duration, () => V(t.localPosition), v => t.localPosition = V(v), V(endValue));
-        }
+            => To(t, duration, () => t.localPosition, v => t.localPosition = v, endValue);
 
+        // Each axis shortcut sets only its own axis, so a DOMoveX and a DOMoveY can run together.
+        public static Tweener DOMoveX(this Transform t, float endValue, float duration)
+            => To(t, duration, () => t.position.x, v => t.position = SetX(t.position, v), endValue);
+        public static Tweener DOMoveY(this Transform t, float endValue, float duration)
+            => To(t, duration, () => t.position.y, v => t.position = SetY(t.position, v), endValue);
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration)
-        {
-            return To(t, duration, () => new[] { t.localPosition.x }, v => { var p = t.localPosition; p.x = v[0]; t.localPosition = p; }, new[] { endValue });
-        }
-
+            => To(t, duration, () => t.localPosition.x, v => t.localPosition = SetX(t.localPosition, v), endValue);
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration)
-        {
-            return To(t, duration, () => new[] { t.localPosition.y }, v => { var p = t.localPosition; p.y = v[0]; t.localPosition = p; }, new[] { endValue });
-        }
+            => To(t, duration, () => t.localPosition.y, v => t.localPosition = SetY(t.localPosition, v), endValue);
+        public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration)
+            => To(t, duration, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue);
+        public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration)
+            => To(t, duration, () => t.anchoredPosition.y, v => t.anchoredPosition = SetY(t.anchoredPosition, v), endValue);
 
-        /// <summary>Animates the Euler angles; with Incremental loops the rotation keeps adding up.</summary>
+        // Rotations animate the Euler angles; with Incremental loops the rotation keeps adding up.
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration)
-        {
-            return To(t, duration, () => V(t.eulerAngles), v => t.eulerAngles = V(v), V(endValue));
-        }
-
+            => To(t, duration, () => t.eulerAngles, v => t.eulerAngles = v, endValue);
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration)
-        {
-            return To(t, duration, () => V(t.localEulerAngles), v => t.localEulerAngles = V(v), V(endValue));
-        }
+            => To(t, duration, () => t.localEulerAngles, v => t.localEulerAngles = v, endValue);
 
         /// <summary>The scale goes out by punch and back again (vibrato and elasticity are ignored).</summary>
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
-        {
-            return To(t, duration, () => V(t.localScale), v => t.localScale = V(v), V(punch), true);
-        }
-
-        public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration)
-        {
-            return To(t, duration, () => new[] { t.anchoredPosition.x, t.anchoredPosition.y },
-                v => t.anchoredPosition = new Vector2(v[0], v[1]), new[] { endValue.x, endValue.y });
-        }
-
-        public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration)
-        {
-            return To(t, duration, () => new[] { t.anchoredPosition.x }, v => t.anchoredPosition = new Vector2(v[0], t.anchoredPosition.y), new[] { endValue });
-        }
-
-        public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration)
-        {
-            return To(t, duration, () => new[] { t.anchoredPosition.y }, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, v[0]), new[] { endValue });
-        }
+            => To(t, duration, () => t.localScale, v => t.localScale = v, punch, true);
 
         public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
     }

@@ -24,6 +24,26 @@ namespace MTD.Services
         public void TrackIAP(string sku, double amount, string transactionId, string campaignId) { Record("iap " + sku + " " + amount); }
     }
 
+    public class AppsFlyerService
+    {
+        public class TrackIapEventParams
+        {
+            public UnityEngine.Purchasing.Product Product;
+            public string Currency;
+            public string Quantity;
+            public string Revenue;
+            public string Sku;
+        }
+
+        public List<string> Sent { get; } = new List<string>();
+
+        public void ValidateIap(TrackIapEventParams param)
+        {
+            Sent.Add(param.Sku + " " + param.Revenue + " " + param.Currency);
+            Debug.Log("appsflyer iap: " + param.Sku + " " + param.Revenue + " " + param.Currency);
+        }
+    }
+
     public class SocialService
     {
         /// <summary>Signed in to the leaderboard service; false until a caller signs in.</summary>

@@ -9,6 +9,8 @@ namespace Melsatra.TrackEventService
         void TrackEvent(string eventName);
 
         void TrackEvent(string eventName, string value);
+
+        void OnProcessPurchase(UnityEngine.Purchasing.Product product, float price);
     }
 
     public class TrackEventService : ITrackEventService
@@ -25,6 +27,11 @@ namespace Melsatra.TrackEventService
             string line = value == null ? eventName : eventName + " " + value;
             Tracked.Add(line);
             Debug.Log("track: " + line);
+        }
+
+        public void OnProcessPurchase(UnityEngine.Purchasing.Product product, float price)
+        {
+            TrackEvent("purchase", product.definition.id + " " + price);
         }
     }
 }

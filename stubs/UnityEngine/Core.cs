@@ -12,7 +12,14 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        /// <summary>Errors logged since the program started; the host's exit code tells of them.</summary>
+        public static int ErrorCount { get; private set; }
+
+        public static void LogError(object message)
+        {
+            ErrorCount++;
+            Console.WriteLine("Error: " + message);
+        }
     }
 
     public static class Random
@@ -103,6 +110,9 @@ namespace UnityEngine
                 return _values;
             }
         }
+
+        /// <summary>Forgets what was read, so the file is read again (a new run of the program).</summary>
+        internal static void Reload() { _values = null; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }

@@ -11,14 +11,7 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        internal sealed class InvokeEntry
-        {
-            public MonoBehaviour target;
-            public MethodInfo method;
-            public double due;
-            public float repeat;
-            public bool cancelled;
-        }
+        internal sealed class InvokeEntry { public MonoBehaviour target; public MethodInfo method; public double due; public float repeat; public bool cancelled; }
 
         internal static readonly List<GameObject> Roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
@@ -98,20 +91,16 @@ namespace UnityEngine
         /// <summary>Empties the scene without callbacks, kills tweens and sets time back to zero.</summary>
         public static void Reset()
         {
-            foreach (var root in Roots.ToArray())
-                foreach (var go in root.Walk(true).ToList()) go.MarkDestroyed();
-            Roots.Clear();
-            Behaviours.Clear();
-            PendingStarts.Clear();
-            Invokes.Clear();
-            Coroutines.Clear();
-            _destroyQueue.Clear();
+            foreach (var go in GameObject.AllObjects(true).ToList()) go.MarkDestroyed();
+            Roots.Clear(); Behaviours.Clear(); PendingStarts.Clear(); Invokes.Clear(); Coroutines.Clear(); _destroyQueue.Clear();
             DG.Tweening.DOTween.Clear();
             Input.Clear();
             _time = _unscaledTime = _fixedAccumulator = 0;
             Time.timeScale = 1f;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;
+            Application.isPlaying = true;
+            PlayerPrefs.Reload();
         }
 
         /// <summary>Logs an exception from game code, or rethrows it when ThrowOnError is set.</summary>
@@ -122,16 +111,38 @@ namespace UnityEngine
             Debug.LogError(e);
         }
 
-        private static void SendAll(Msg msg)
+        /// <summary>
+        /// The application goes to the background (true) or comes back: OnApplicationPause(bool)
+        /// on every live behaviour.
+        /// </summary>
+        public static void Pause(bool pause) { SendAllNamed("OnApplicationPause", new object[] { pause }); }
+
+        /// <summary>
+        /// The application quits: OnApplicationQuit on every live behaviour, then the preferences are
+        /// saved, as Unity does, and Application.isPlaying turns false.
+        /// </summary>
+        public static void Quit()
         {
-            foreach (var mb in Behaviours.ToArray())
-                if (mb._live && mb._started && !mb._destroyed) mb.Send(msg);
+            SendAllNamed("OnApplicationQuit", new object[0]);
+            PlayerPrefs.Save();
+            Application.isPlaying = false;
         }
 
-        internal static void QueueDestroy(Object obj, float t)
+        private static void SendAllNamed(string name, object[] args)
         {
-            if (obj) _destroyQueue.Add((obj, t > 0f ? _time + t : double.NegativeInfinity));
+            const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (var mb in Behaviours.ToArray())
+            {
+                var m = mb._live && !mb._destroyed ? mb.GetType().GetMethod(name, f, null, args.Select(a => a.GetType()).ToArray(), null) : null;
+                if (m == null) continue;
+                try { m.Invoke(mb, args); }
+                catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+            }
         }
+
+        private static void SendAll(Msg msg) { foreach (var mb in Behaviours.ToArray()) if (mb._live && mb._started && !mb._destroyed) mb.Send(msg); }
+
+        internal static void QueueDestroy(Object obj, float t) { if (obj) _destroyQueue.Add((obj, t > 0f ? _time + t : double.NegativeInfinity)); }
 
         private static void RunDestroys()
         {
@@ -162,15 +173,7 @@ namespace UnityEngine
             {
                 if (co.done) continue;
                 if (!co.owner || !co.owner._gameObject._activeInHierarchy) { co.done = true; continue; }
-                bool ready;
-                switch (co.wait)
-                {
-                    case WaitForSeconds _: ready = Time.frameCount > co.frame && _time >= co.until; break;
-                    case WaitForSecondsRealtime _: ready = Time.frameCount > co.frame && _unscaledTime >= co.until; break;
-                    case Coroutine other: ready = other.done; break;
-                    default: ready = Time.frameCount > co.frame; break;
-                }
-                if (ready) Advance(co);
+                if (co.wait is Coroutine other ? other.done : Time.frameCount > co.frame && (co.realtime ? _unscaledTime : _time) >= co.until) Advance(co);
             }
             Coroutines.RemoveAll(c => c.done);
         }
@@ -190,8 +193,8 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.wait = y;
                 co.frame = Time.frameCount;
-                if (y is WaitForSeconds w) co.until = _time + w.seconds;
-                else if (y is WaitForSecondsRealtime r) co.until = _unscaledTime + r.waitTime;
+                co.realtime = y is WaitForSecondsRealtime;
+                co.until = y is WaitForSeconds w ? _time + w.seconds : y is WaitForSecondsRealtime r ? _unscaledTime + r.waitTime : double.MinValue;
                 return;
             }
         }

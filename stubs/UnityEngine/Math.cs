@@ -11,7 +11,6 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
-        public const float Infinity = float.PositiveInfinity;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
@@ -23,15 +22,9 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-        public static float InverseLerp(float a, float b, float v) { return a == b ? 0f : Clamp01((v - a) / (b - a)); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Tan(float f) { return (float)Math.Tan(f); }
-        public static float Asin(float f) { return (float)Math.Asin(f); }
-        public static float Acos(float f) { return (float)Math.Acos(f); }
-        public static float Atan(float f) { return (float)Math.Atan(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
@@ -41,17 +34,9 @@ namespace UnityEngine
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Exp(float p) { return (float)Math.Exp(p); }
-        public static float Log(float f) { return (float)Math.Log(f); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-        }
-
+        public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f); }
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
@@ -67,8 +52,6 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
         public float sqrMagnitude { get { return x * x + y * y; } }
@@ -118,7 +101,6 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -126,8 +108,7 @@ namespace UnityEngine
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
         {
             Vector3 d = target - current;
-            float m = d.magnitude;
-            return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
+            return d.magnitude <= maxDelta || d.magnitude == 0f ? target : current + d / d.magnitude * maxDelta;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -173,28 +154,17 @@ namespace UnityEngine
         {
             get
             {
-                float sx = Mathf.Clamp(2f * (w * x - y * z), -1f, 1f);
-                float ex = Mathf.Asin(sx), ey, ez;
-                if (Mathf.Abs(sx) < 0.99999f)
-                {
-                    ey = Mathf.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                    ez = Mathf.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-                }
-                else
-                {
-                    ey = Mathf.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-                    ez = 0f;
-                }
-                return new Vector3(Norm(ex * Mathf.Rad2Deg), Norm(ey * Mathf.Rad2Deg), Norm(ez * Mathf.Rad2Deg));
+                double n = Math.Sqrt((double)x * x + (double)y * y + (double)z * z + (double)w * w), qx = x / n, qy = y / n, qz = z / n, qw = w / n;
+                double sx = 2.0 * (qw * qx - qy * qz), m02 = 2.0 * (qx * qz + qw * qy), m22 = 1.0 - 2.0 * (qx * qx + qy * qy);
+                double cx = Math.Sqrt(m02 * m02 + m22 * m22), ey, ez = 0.0;
+                if (cx > 1e-5) { ey = Math.Atan2(m02, m22); ez = Math.Atan2(2.0 * (qx * qy + qw * qz), 1.0 - 2.0 * (qx * qx + qz * qz)); }
+                else ey = Math.Atan2(Math.Sign(sx) * 2.0 * (qx * qy - qw * qz), 1.0 - 2.0 * (qy * qy + qz * qz)); // gimbal lock
+                return new Vector3(Norm((float)(Math.Atan2(sx, cx) * 180.0 / Math.PI)), Norm((float)(ey * 180.0 / Math.PI)), Norm((float)(ez * 180.0 / Math.PI)));
             }
             set { this = Euler(value); }
         }
 
-        internal static float Norm(float deg)
-        {
-            float r = Mathf.Repeat(deg, 360f);
-            return r >= 359.9999f || r < 0.0001f ? 0f : r;
-        }
+        internal static float Norm(float deg) { float r = Mathf.Repeat(deg, 360f); return r >= 359.9999f || r < 0.0001f ? 0f : r; }
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
@@ -240,27 +210,14 @@ namespace UnityEngine
         public static Color gray { get { return grey; } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
-
-        public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
-        public static bool operator ==(Color x, Color y)
-        {
-            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
-        }
+        public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
+        public static bool operator ==(Color x, Color y) { return new Vector3(x.r - y.r, x.g - y.g, x.b - y.b).sqrMagnitude + (x.a - y.a) * (x.a - y.a) < 9.99999944E-11f; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
 
         public bool Equals(Color o) { return r == o.r && g == o.g && b == o.b && a == o.a; }
         public override bool Equals(object o) { return o is Color c && Equals(c); }
         public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
     public struct Color32
@@ -285,21 +242,12 @@ namespace UnityEngine
 
         public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
         public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-        public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 
         public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
         public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
         public bool Equals(Rect o) { return x == o.x && y == o.y && width == o.width && height == o.height; }
         public override bool Equals(object o) { return o is Rect r && Equals(r); }
         public override int GetHashCode() { return HashCode.Combine(x, y, width, height); }
-        public override string ToString()
-        {
-            return "(x:" + Vector2.F(x) + ", y:" + Vector2.F(y) + ", width:" + Vector2.F(width) + ", height:" + Vector2.F(height) + ")";
-        }
+        public override string ToString() { return "(x:" + Vector2.F(x) + ", y:" + Vector2.F(y) + ", width:" + Vector2.F(width) + ", height:" + Vector2.F(height) + ")"; }
     }
 }

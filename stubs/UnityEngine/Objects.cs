@@ -32,16 +32,17 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !(o is null) && !o._destroyed; }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, default); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, default); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, default); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, false, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, false, position, rotation); }
+        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, default); }
+        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, null, default); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, position, rotation); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object { return (T)Instantiate((Object)original, parent, worldSpace); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation, parent);
+        }
 
         /// <summary>Happens at the end of the current frame, or after t seconds of scaled time.</summary>
         public static void Destroy(Object obj, float t = 0f) { EngineLoop.QueueDestroy(obj, t); }
@@ -49,18 +50,11 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
-        public static Object[] FindObjectsOfType(Type type)
+        /// <summary>Game objects and components of the active objects of the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var found = new List<Object>();
-            foreach (var go in GameObject.AllObjects(false))
-            {
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                found.AddRange(go._components.Where(c => !c._destroyed && type.IsInstanceOfType(c)));
-            }
-            return found.ToArray();
+            return GameObject.AllObjects(false).SelectMany(go => go._components.Where(c => !c._destroyed).Cast<Object>().Prepend(go)).OfType<T>().ToArray();
         }
 
         internal virtual void DestroyNow() { _destroyed = true; }
@@ -76,7 +70,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true) { foreach (var t in components) AddComponent(t); }
 
         internal GameObject(string name, bool register)
         {
@@ -87,19 +80,13 @@ namespace UnityEngine
         }
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return _transform; } }
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return _activeInHierarchy; } }
         public bool CompareTag(string t) { return tag == t; }
 
-        public void SetActive(bool value)
-        {
-            if (_destroyed || _activeSelf == value) return;
-            _activeSelf = value;
-            RefreshActive();
-        }
+        public void SetActive(bool value) { if (!_destroyed && _activeSelf != value) { _activeSelf = value; RefreshActive(); } }
 
         /// <summary>Recomputes activeInHierarchy, sending Awake/OnEnable/OnDisable, parents first.</summary>
         internal void RefreshActive()
@@ -133,25 +120,11 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (var c in _components) if (c is T t && !c._destroyed) return t;
-            return default;
-        }
-
+        public T GetComponent<T>() { return _components.Where(c => !c._destroyed).OfType<T>().FirstOrDefault(); }
         public Component GetComponent(Type type) { return _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return _components.Where(c => !c._destroyed).OfType<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            foreach (var go in Walk(includeInactive)) { var c = go.GetComponent<T>(); if (!(c is null)) return c; }
-            return default;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return Walk(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
-        }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Walk(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray(); }
 
         public T GetComponentInParent<T>(bool includeInactive = false)
         {
@@ -173,13 +146,9 @@ namespace UnityEngine
                 foreach (var go in ch._gameObject.Walk(includeInactive)) yield return go;
         }
 
-        internal static IEnumerable<GameObject> AllObjects(bool includeInactive)
-        {
-            return EngineLoop.Roots.ToArray().SelectMany(r => r.Walk(includeInactive));
-        }
+        internal static IEnumerable<GameObject> AllObjects(bool includeInactive) { return EngineLoop.Roots.ToArray().SelectMany(r => r.Walk(includeInactive)); }
 
         public static GameObject FindGameObjectWithTag(string tag) { return AllObjects(false).FirstOrDefault(g => g.tag == tag); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return AllObjects(false).Where(g => g.tag == tag).ToArray(); }
         public static GameObject Find(string name) { return AllObjects(false).FirstOrDefault(g => g.name == name); }
 
@@ -198,12 +167,7 @@ namespace UnityEngine
             foreach (var go in Walk(true).ToList()) go.MarkDestroyed();
         }
 
-        internal void MarkDestroyed()
-        {
-            _destroyed = true;
-            _activeInHierarchy = false;
-            foreach (var c in _components) c._destroyed = true;
-        }
+        internal void MarkDestroyed() { _destroyed = true; _activeInHierarchy = false; foreach (var c in _components) c._destroyed = true; }
     }
 
     public class Component : Object
@@ -246,11 +210,7 @@ namespace UnityEngine
         internal bool _enabled = true;
 
         /// <summary>Toggling sends OnEnable/OnDisable when the object is active in the hierarchy.</summary>
-        public bool enabled
-        {
-            get { return _enabled; }
-            set { if (_enabled == value) return; _enabled = value; UpdateState(); }
-        }
+        public bool enabled { get { return _enabled; } set { if (_enabled != value) { _enabled = value; UpdateState(); } } }
 
         public bool isActiveAndEnabled { get { return _enabled && !_destroyed && !(_gameObject is null) && _gameObject._activeInHierarchy; } }
     }
@@ -302,19 +262,10 @@ namespace UnityEngine
             bool want = active && _enabled;
             if (want == _live) return;
             _live = want;
-            if (want)
-            {
-                Send(Msg.OnEnable);
-                if (!_started && !_startQueued) { _startQueued = true; EngineLoop.PendingStarts.Add(this); }
-            }
-            else
-            {
-                Send(Msg.OnDisable);
-                if (!_gameObject._activeInHierarchy) StopAllCoroutines();
-            }
+            Send(want ? Msg.OnEnable : Msg.OnDisable);
+            if (want && !_started && !_startQueued) { _startQueued = true; EngineLoop.PendingStarts.Add(this); }
+            if (!want && !_gameObject._activeInHierarchy) StopAllCoroutines();
         }
-
-        public static void print(object message) { Debug.Log(message); }
 
         /// <summary>Calls the named method after time seconds of scaled time, unless this is destroyed.</summary>
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
@@ -345,11 +296,6 @@ namespace UnityEngine
             EngineLoop.Coroutines.Add(co);
             EngineLoop.Advance(co);
             return co;
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(Call(FindMethod(GetType(), methodName)) as IEnumerator);
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
@@ -385,26 +331,14 @@ namespace UnityEngine
             _gameObject.RefreshActive();
         }
 
-        internal void Unlink()
-        {
-            if (_parent is null) EngineLoop.Roots.Remove(_gameObject); else _parent._children.Remove(this);
-            _parent = null;
-        }
+        internal void Unlink() { if (_parent is null) EngineLoop.Roots.Remove(_gameObject); else _parent._children.Remove(this); _parent = null; }
+        internal void Link(Transform p) { _parent = p; if (p is null) EngineLoop.Roots.Add(_gameObject); else p._children.Add(this); }
 
-        internal void Link(Transform p)
-        {
-            _parent = p;
-            if (p is null) EngineLoop.Roots.Add(_gameObject); else p._children.Add(this);
-        }
-
+        /// <summary>A direct child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string path)
         {
             var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t._children.FirstOrDefault(c => c.name == part);
-                if (t is null) return null;
-            }
+            foreach (var part in path.Split('/')) if ((t = t?._children.FirstOrDefault(c => c.name == part)) is null) return null;
             return t;
         }
 
@@ -414,13 +348,7 @@ namespace UnityEngine
         private object Self { get { return _parent is null ? (object)_gameObject : this; } }
         public int GetSiblingIndex() { return Siblings.IndexOf(Self); }
 
-        public void SetSiblingIndex(int index)
-        {
-            var s = Siblings;
-            s.Remove(Self);
-            s.Insert(Mathf.Clamp(index, 0, s.Count), Self);
-        }
-
+        public void SetSiblingIndex(int index) { var s = Siblings; s.Remove(Self); s.Insert(Mathf.Clamp(index, 0, s.Count), Self); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void DetachChildren() { foreach (var c in _children.ToArray()) c.SetParent(null); }
@@ -452,9 +380,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += translation; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 eulers) { eulerAngles += eulers; }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
 
     public class RectTransform : Transform
@@ -464,7 +389,6 @@ namespace UnityEngine
         public Vector2 anchoredPosition { get; set; }
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 
     /// <summary>
@@ -519,7 +443,7 @@ namespace UnityEngine
     /// <summary>Instantiate: copies a game object's subtree, remapping references inside it.</summary>
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion rotation)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var source = original as GameObject ?? (original as Component)?._gameObject;
@@ -532,14 +456,13 @@ namespace UnityEngine
             if (parent is object && parent._destroyed) parent = null;
             root._transform.Link(parent);
             if (position.HasValue) { root._transform.position = position.Value; root._transform.rotation = rotation; }
-            else if (worldSpace) root._transform.position = source._transform.position;
             root.RefreshActive();
             return map[original];
         }
 
         private static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, false) { _activeSelf = src._activeSelf, tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, false) { _activeSelf = src._activeSelf, tag = src.tag };
             map[src] = go;
             map[src._transform] = go._transform;
             foreach (var c in src._components)
@@ -559,20 +482,22 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>User types: public and [SerializeField] fields. Engine types: their state fields.</summary>
+        private static readonly Dictionary<Type, FieldInfo[]> _copied = new Dictionary<Type, FieldInfo[]>();
+
+        /// <summary>User types: public and [SerializeField] fields. Engine types: all their state fields.</summary>
         private static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (var t = src.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            if (!_copied.TryGetValue(src.GetType(), out var fields))
             {
-                bool engine = Object.IsEngineType(t);
-                foreach (var f in t.GetFields(all))
-                {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                    f.SetValue(dst, Remap(f.GetValue(src), map));
-                }
+                var list = new List<FieldInfo>();
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                for (var t = src.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+                    list.AddRange(t.GetFields(all).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly
+                        && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                        && (Object.IsEngineType(t) || f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
+                _copied[src.GetType()] = fields = list.ToArray();
             }
+            foreach (var f in fields) f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 
         private static object Remap(object value, Dictionary<Object, Object> map)

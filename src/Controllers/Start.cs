@@ -1,1 +1,0 @@
-namespace MTD.Controllers { internal class Placeholder { } }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MTD.Managers
+{
+    public class UpdateManager : MonoBehaviour
+    {
+    }
+}

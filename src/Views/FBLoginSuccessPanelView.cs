@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using MTD.Business;
+using MTD.Services;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MTD.Views
+{
+    public class FBLoginSuccessPanelView : BasePanelView
+    {
+        public void Init(Action cb) { }
+        public void OnBtnOKClick() { }
+    }
+}

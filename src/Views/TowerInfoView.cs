@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using MTD.Business;
+using MTD.Services;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MTD.Views
+{
+    public class TowerInfoView : BasePanelView
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using MTD.Business;
+using MTD.Services;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MTD.Views
+{
+    public class YesNoAlertPanelView : BasePanelView
+    {
+        public void OnBtnNoClick() { }
+    }
+}
