@@ -166,9 +166,10 @@ namespace MTD.Services
             }
         }
 
+        /// <summary>The slot that holds the tower, found by the tower id the slot keeps.</summary>
         public UserTowerSlot GetUserTowerSlot(UserTower userTower)
         {
-            return UserTowerSlotList.FirstOrDefault(x => x.UserTowerGroup != null && x.UserTowerGroup.CurrentUserTower == userTower);
+            return UserTowerSlotList.FirstOrDefault(x => x.TowerId == userTower.TowerId);
         }
 
         /// <summary>
