@@ -1,15 +1,45 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace MTD.Views
 {
+    /// <summary>
+    /// The intro of a new player. It plays for IntroTime seconds of unscaled time, held while the
+    /// quit prompt is up, and then starts the first tutorial, so that the first wave can go. The
+    /// object stays until "Wave3LikeBubble" is finished.
+    /// </summary>
     public class IntroPanelView : BasePanelView
     {
-        public void Init() { }
-        public void OnPause(bool pause) { }
+        public float IntroTime = 3f;
+
+        private float _remainTime;
+        private bool _pause;
+
+        public void Init()
+        {
+            _remainTime = IntroTime;
+        }
+
+        public void OnPause(bool pause)
+        {
+            _pause = pause;
+        }
+
+        private void Update()
+        {
+            if (!_pause && _remainTime > 0 && (_remainTime -= Time.unscaledDeltaTime) <= 0)
+            {
+                UserService.CheckStartTutorial("Wave1OrbButton");
+            }
+        }
+
+        /// <summary>
+        /// Its callers destroy the intro without closing it, so it leaves the panel stack here and
+        /// the back key does not find it on top.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            ViewManager.RemoveShowPanelInStack(this);
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace MTD.Services
+{
+    public partial interface IUserService
+    {
+        void FinishTutorial(string tutorialName);
+    }
+}
