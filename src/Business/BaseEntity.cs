@@ -1,11 +1,11 @@
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
 namespace MTD.Business
 {
     /// <summary>
-    /// A row whose changes views follow: a setter that changes the value raises PropertyChanged.
+    /// A row whose changes views follow: every set raises PropertyChanged, also with the same value,
+    /// so that setting UserData.ActionType to "WaveActive" again starts the next wave.
     /// </summary>
     public class BaseEntity : INotifyPropertyChanged
     {
@@ -13,11 +13,8 @@ namespace MTD.Business
 
         protected void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
-            if (!EqualityComparer<T>.Default.Equals(field, value))
-            {
-                field = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-            }
+            field = value;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -4,8 +4,8 @@ using System.ComponentModel;
 namespace MTD.Services
 {
     /// <summary>
-    /// The special event that the event server announces. EventOn is raised as a property change,
-    /// so the HUD follows it.
+    /// The special event that the event server announces. Each refresh raises EventOn as a property
+    /// change, so the HUD follows the event as last announced.
     /// </summary>
     public class ServerEventService : INotifyPropertyChanged
     {
@@ -20,11 +20,8 @@ namespace MTD.Services
             get { return _eventOn; }
             private set
             {
-                if (_eventOn != value)
-                {
-                    _eventOn = value;
-                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(EventOn)));
-                }
+                _eventOn = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(EventOn)));
             }
         }
 

@@ -33,6 +33,16 @@ namespace MTD.Views
             return gameObject.activeInHierarchy;
         }
 
+        /// <summary>
+        /// A panel destroyed without closing (the intro) leaves the stack too, so the back key does
+        /// not find it on top.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            ViewManager?.RemoveShowPanelInStack(this);
+        }
+
         public virtual void OnCloseButtonClick()
         {
             SoundManager.PlayButtonClose();

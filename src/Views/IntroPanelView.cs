@@ -31,15 +31,5 @@ namespace MTD.Views
                 UserService.CheckStartTutorial("Wave1OrbButton");
             }
         }
-
-        /// <summary>
-        /// Its callers destroy the intro without closing it, so it leaves the panel stack here and
-        /// the back key does not find it on top.
-        /// </summary>
-        protected override void OnDestroy()
-        {
-            base.OnDestroy();
-            ViewManager.RemoveShowPanelInStack(this);
-        }
     }
 }
