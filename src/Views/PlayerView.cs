@@ -1,12 +1,8 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
-using UnityEngine.UI;
-
 namespace MTD.Views
 {
+    /// <summary>
+    /// The player on the map, under the popover that PopoverManager places over it.
+    /// </summary>
     public class PlayerView : BaseUIView
     {
     }

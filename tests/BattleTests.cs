@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using MTD.Services;
+using Xunit;
+
+namespace MTD.Tests
+{
+    /// <summary>
+    /// Waves played through the battle views: tower 1 (the first gacha draw) stands in slot 1, the
+    /// tutorials are skipped (which restores the obstacles and starts the wave), then time runs.
+    /// </summary>
+    public class BattleTests
+    {
+        private static Game Start(int towerCount = 1, int mapId = 1, int wave = 1)
+        {
+            var game = new Game(cheat: true);
+            if (mapId != 1)
+            {
+                game.User.SelectMap(mapId);
+            }
+            game.User.UserData.CurrentWave = wave;
+            for (int i = 0; i < towerCount; i++)
+            {
+                var tower = game.User.GachaTowerPiece("Orb", 0, "Common")[0].UserTower;
+                game.User.AssignTower(game.User.GetUserTowerGroupByTowerId(tower.TowerId), game.User.UserTowerSlotList[0]);
+            }
+            game.ViewManager.TowerListView.Init();
+            game.Do("call HUDView OnSkipTutorialButtonClick");
+            return game;
+        }
+
+        private static void RunUntil(Game game, Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.1f)
+            {
+                game.Run(0.1f);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void NormalWaveIsPlayedToItsCompletion()
+        {
+            using (var game = Start())
+            {
+                RunUntil(game, () => game.User.UserData.CurrentWave == 2, 10f);
+
+                // Three enemies of 20 health, one shot each, 5 coins each.
+                Assert.Equal(3, game.User.UserStats.EnemyKillCount);
+                Assert.Equal(game.User.InitialConfig.InitialCoin + 15, game.User.UserData.UserCoin);
+                Assert.True(game.User.UserData.TotalDamage >= 60);
+                Assert.True(game.User.GetUserEnemy(1).IsUnlocked);
+                Assert.Equal(1, game.User.GetUserWave(1, 1).CompleteCount);
+                Assert.Equal(1, game.User.GetUserMap(1).WaveRecord);
+                Assert.Equal("WaveActive", game.User.UserData.ActionType);
+            }
+        }
+
+        [Fact]
+        public void WaveIsLostWhenAnEnemyGetsThroughAndRetried()
+        {
+            using (var game = Start(towerCount: 0))
+            {
+                game.User.UserObstacleList.ForEach(x => game.User.SetUserObstacleHealth(x, 0));
+                RunUntil(game, () => game.User.UserData.ActionType == "WaveLose", 25f);
+                Assert.Empty(game.ViewManager.MapView.EnemyViewList);
+
+                game.User.Retry(1);
+                game.User.UpdateGameAction("WaveActive");
+                game.Run(0.5f);
+                Assert.NotEmpty(game.ViewManager.MapView.EnemyViewList);
+            }
+        }
+
+        [Fact]
+        public void EnemyShotsBreakAnObstacle()
+        {
+            using (var game = Start(towerCount: 0))
+            {
+                var obstacles = game.ViewManager.MapView.ObstacleViewList;
+                Assert.Equal(100, obstacles[0].UserObstacle.Health);
+
+                // The enemies stop in front of the first obstacle after 6 s and shoot it down.
+                RunUntil(game, () => obstacles[0].IsDead(), 20f);
+                Assert.Equal(150, obstacles[1].UserObstacle.Health);
+                Assert.Equal("WaveActive", game.User.UserData.ActionType);
+            }
+        }
+
+        [Fact]
+        public void EnemySkillFreezesATowerForItsDuration()
+        {
+            // Wave 5 brings enemy 4, whose skill freezes a tower for 3 s.
+            using (var game = Start(wave: 5))
+            {
+                var tower = game.ViewManager.TowerListView.TowerViewList[0];
+                RunUntil(game, () => tower.DebuffList.Any(x => x.DebuffType == DebuffType.Freeze), 20f);
+                long damage = game.User.UserData.TotalDamage;
+                game.Run(2.8f);
+                Assert.Equal(damage, game.User.UserData.TotalDamage);
+
+                game.Run(0.4f);
+                Assert.Empty(tower.DebuffList);
+                game.Run(1f);
+                Assert.True(game.User.UserData.TotalDamage > damage);
+            }
+        }
+
+        [Fact]
+        public void MasterChallengeWaveBanksItsCoinsAtTheEnd()
+        {
+            using (var game = Start(mapId: 7))
+            {
+                RunUntil(game, () => game.User.UserData.TempMasterCoinForWave > 0, 5f);
+                Assert.Equal(0, game.User.UserData.UserMasterCoin);
+
+                // Four enemies of 3 coins and a hero of 10, banked when the wave completes; the
+                // bonusman then comes before wave 2.
+                RunUntil(game, () => game.User.UserData.CurrentWave == 2, 20f);
+                Assert.Equal(22, game.User.UserData.UserMasterCoin);
+                Assert.Equal(0, game.User.UserData.TempMasterCoinForWave);
+                Assert.Equal(1, game.User.GetUserWave(7, 1).HeroEnemyCollectCount);
+                Assert.True(game.ViewManager.MasterBonusmanPanelView.IsShowing());
+            }
+        }
+    }
+}
