@@ -53,6 +53,11 @@ namespace MTD.Tests
                 Assert.Equal(1, game.User.GetUserWave(1, 1).CompleteCount);
                 Assert.Equal(1, game.User.GetUserMap(1).WaveRecord);
                 Assert.Equal("WaveActive", game.User.UserData.ActionType);
+
+                // WaveActive again sends the next wave.
+                game.Run(0.5f);
+                Assert.NotEmpty(game.ViewManager.MapView.EnemyViewList);
+                Assert.Contains("CurrentWaveText: 2", game.Do("show"));
             }
         }
 

@@ -85,10 +85,15 @@ namespace MTD.Views
         #region Wave
         /// <summary>
         /// Queues every enemy of the current wave: the Normal rows, then Hero, then Special, each
-        /// row Count times. Summons come with their summoner.
+        /// row Count times. Summons come with their summoner. WaveActive set again while the wave
+        /// runs (the tutorial skip) sends nothing more.
         /// </summary>
         public void StartWave()
         {
+            if (_isWaveRunning)
+            {
+                return;
+            }
             DespawnStandbyEnemyView();
             foreach (EnemyWave enemyWave in CurrentWaveRows())
             {
