@@ -359,7 +359,16 @@ INSERT INTO UIText (UITextName, TextEN, TextFR) VALUES
   ('SelectMapPanelText2', 'Insane', 'Démentiel'),
   ('SelectMapPanelText3', 'Beat it to win a tower', 'Gagnez une tour'),
   ('SelectMapPanelText6', 'Element Challenge', 'Défi élémentaire'),
-  ('SkillTitleText', 'Skill: {0}', 'Compétence : {0}');
+  ('SkillTitleText', 'Skill: {0}', 'Compétence : {0}'),
+  ('UpgradeSkillCoinBubbleText', 'Spend coins to upgrade your skills.', 'Dépensez des pièces pour améliorer vos compétences.'),
+  ('Wave1LikeBubbleText', 'Your towers are ready. Let''s fight!', 'Vos tours sont prêtes. Au combat !'),
+  ('Wave1OrbButtonText', 'This button summons towers with your orbs.', 'Ce bouton invoque des tours avec vos orbes.'),
+  ('Wave2BubbleText', 'Well done! More enemies are coming.', 'Bravo ! D''autres ennemis arrivent.'),
+  ('Wave2ExclamationBubbleText', 'Watch out! A strong enemy is here.', 'Attention ! Un ennemi puissant arrive.'),
+  ('Wave2SkillCastText', 'Cast your skill to stop it!', 'Lancez votre compétence pour l''arrêter !'),
+  ('Wave3BubbleText', 'Great! Your army grows with every wave.', 'Super ! Votre armée grandit à chaque vague.'),
+  ('Wave3LikeBubbleText', 'You''re ready. Good luck!', 'Vous êtes prêt. Bonne chance !'),
+  ('Wave3OrbButtonText', 'Summon more towers with your orbs.', 'Invoquez plus de tours avec vos orbes.');
 
 INSERT INTO OtherText (OtherTextType, ReferenceId, TextEN) VALUES
   ('PlayerSkillName', 2, 'Fire Mastery'),
