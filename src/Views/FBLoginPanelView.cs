@@ -1,15 +1,31 @@
 using System;
-using System.Collections.Generic;
-using MTD.Business;
 using MTD.Services;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace MTD.Views
 {
-    public class FBLoginPanelView : BasePanelView
+    /// <summary>
+    /// Asks the player to connect to Facebook. The game pauses while it shows.
+    /// </summary>
+    public class FBLoginPanelView : BasePausePanelView
     {
-        public void Init(Action<bool, FBSaveDataInfo> cb) { }
-        public void OnBtnConnectNowClick() { }
+        private Action<bool, FBSaveDataInfo> _loginCallback;
+
+        public void Init(Action<bool, FBSaveDataInfo> cb)
+        {
+            _loginCallback = cb;
+        }
+
+        /// <summary>
+        /// The panel closes before the callback, which opens the panels that follow the login.
+        /// </summary>
+        public void OnBtnConnectNowClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            FacebookService.Login((logined, data) =>
+            {
+                Close();
+                _loginCallback(logined, data);
+            });
+        }
     }
 }

@@ -1,15 +1,21 @@
 using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace MTD.Views
 {
     public class FBLoginSuccessPanelView : BasePanelView
     {
-        public void Init(Action cb) { }
-        public void OnBtnOKClick() { }
+        private Action _okCallback;
+
+        public void Init(Action cb)
+        {
+            _okCallback = cb;
+        }
+
+        public void OnBtnOKClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            Close();
+            _okCallback();
+        }
     }
 }

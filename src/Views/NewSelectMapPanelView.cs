@@ -161,7 +161,7 @@ namespace MTD.Views
             }
 
             // Scrolls the list back to the top on every opening.
-            RectTransform scrollrect = this.GetComponentInChildren<VerticalLayoutGroup>().GetComponent<RectTransform>();
+            RectTransform scrollrect = this.GetComponentInChildren<VerticalLayoutGroup>(true).GetComponent<RectTransform>();
             scrollrect.anchoredPosition = new Vector2(scrollrect.anchoredPosition.x, 0f);
 
             // Hides both tabs and sets the current tab to None, so the adventure elements are

@@ -1,14 +1,21 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace MTD.Views
 {
-    public class QuitGamePanelView : BasePanelView
+    /// <summary>
+    /// The prompt that the back key opens when it has nothing else to close. The game pauses while
+    /// it shows.
+    /// </summary>
+    public class QuitGamePanelView : BasePausePanelView
     {
-        public void Init() { }
+        public void Init()
+        {
+        }
+
+        public void OnConfirmButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            Application.Quit();
+        }
     }
 }

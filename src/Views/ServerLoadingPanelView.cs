@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
-using UnityEngine.UI;
-
 namespace MTD.Views
 {
+    /// <summary>
+    /// Shown while the game waits for a server.
+    /// </summary>
     public class ServerLoadingPanelView : BasePanelView
     {
-        public void Init() { }
+        public void Init()
+        {
+        }
     }
 }

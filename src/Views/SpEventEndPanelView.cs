@@ -1,16 +1,18 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace MTD.Views
 {
-    public class SpEventEndPanelView : BasePanelView
+    /// <summary>
+    /// The results of an event that has ended. Its tower can still be summoned here while the
+    /// stones earned in it pay for the next gacha level.
+    /// </summary>
+    public class SpEventEndPanelView : SpEventMainPanelView
     {
         public Button BtnOkay;
-        public void Init(UserEvent userEvent, Action cb) { }
-        public void OnBtnOkayClick() { }
+
+        public void OnBtnOkayClick()
+        {
+            OnCloseButtonClick();
+        }
     }
 }

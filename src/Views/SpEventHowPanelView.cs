@@ -1,14 +1,24 @@
 using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace MTD.Views
 {
+    /// <summary>
+    /// How the special event is played, shown before its first opening. Closing it leads on to the
+    /// event.
+    /// </summary>
     public class SpEventHowPanelView : BasePanelView
     {
-        public void Init(Action cb) { }
+        private Action _closeCallback;
+
+        public void Init(Action cb)
+        {
+            _closeCallback = cb;
+        }
+
+        public override void OnCloseButtonClick()
+        {
+            base.OnCloseButtonClick();
+            _closeCallback?.Invoke();
+        }
     }
 }
