@@ -52,6 +52,8 @@ namespace MTD.Tests
                 user.AddUserBonus(user.BonusList.First(x => x.BonusType == "DamageBuff"));
                 user.AddUserBonus(user.BonusList.First(x => x.BonusType == "EarnCoinBuff"));
                 user.UpdateAchievementAmount("WatchVideo", 3);
+                game.ViewManager.ToggleTopCurrencyView(true);
+                user.EarnCoin(100);
                 game.Run(0.5f);
 
                 string shown = game.Do("show");
@@ -62,6 +64,7 @@ namespace MTD.Tests
                 Assert.Contains("DamageBuffText: Damage +50%", shown);
                 Assert.Contains("EarnCoinBuffText: Coins x2", shown);
                 Assert.Contains("BundleRemainTimeText: 3d 0h 0m", shown);
+                Assert.Contains("CoinText: 600", shown);
                 Assert.False(hud.GachaNotice.activeSelf);
                 Assert.True(hud.AchievementNotice.activeSelf);
                 Assert.True(hud.BundleButton.gameObject.activeSelf);
