@@ -17,7 +17,10 @@ namespace MTD.Tests
             return game;
         }
 
-        /// <summary>The launch after a played one: no intro, the What's New panel first.</summary>
+        /// <summary>
+        /// The launch after a played one: no intro, the What's New panel first, and the wave that
+        /// was running started again from tower setup.
+        /// </summary>
         private static Game Relaunched(Action<string> beforeStart = null)
         {
             string dataPath;
@@ -26,7 +29,9 @@ namespace MTD.Tests
                 first.Quit();
                 dataPath = first.DataPath;
             }
-            return new Game(dataPath, true, beforeStart);
+            var game = new Game(dataPath, true, beforeStart);
+            game.Do("call MainMenuView OnCloseEditButtonClick");
+            return game;
         }
 
         private static void WriteEvent(string dir, long start, long end)

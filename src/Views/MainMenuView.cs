@@ -20,9 +20,15 @@ namespace MTD.Views
             get { return UserService.CurrentMapType == "MasterChallenge" ? "HUDMaster" : "HUD"; }
         }
 
+        /// <summary>
+        /// A game saved in the middle of a wave comes back waiting to start ("WaitForStart"). After
+        /// the tutorial, a normal map then waits in tower setup, from where the player starts the
+        /// wave again; a master challenge map starts through its wave selection instead.
+        /// </summary>
         public void Init()
         {
-            SetMenuType(HUDMenuType);
+            bool waitForStart = UserService.UserData.ActionType == "WaitForStart" && HUDMenuType == "HUD" && UserService.IsTutorialFinished("Wave3LikeBubble");
+            SetMenuType(waitForStart ? "TowerSetup" : HUDMenuType);
         }
 
         /// <summary>
