@@ -348,7 +348,9 @@ INSERT INTO UIText (UITextName, TextEN, TextFR) VALUES
   ('CoinBonusText', 'Coins x{0}', 'Pièces x{0}'),
   ('ComingSoonText', 'Coming soon', 'Bientôt'),
   ('DamageBonusText', 'Damage +{0}%', 'Dégâts +{0}%'),
+  ('FBSaveFoundText', 'Progress found on Facebook: wave {0}.', 'Progression trouvée sur Facebook : vague {0}.'),
   ('HardText', 'Hard', 'Difficile'),
+  ('LanguageText', 'Language: English', 'Langue : Français'),
   ('NormalText', 'Normal', 'Normal'),
   ('OwnedMonsterText', 'Own [AMOUNT] monsters', 'Possédez [AMOUNT] monstres'),
   ('PlayerSkillRefundCurrencyText', 'Skills were reset. Refunded {0} coins and {1} gems.', 'Compétences réinitialisées. Remboursé : {0} pièces et {1} gemmes.'),
@@ -421,7 +423,9 @@ INSERT INTO OtherText (OtherTextType, ReferenceId, TextEN) VALUES
   ('MasterChallengeBuffDialog', 3, 'Make your army stronger.'),
   ('MasterChallengeVideoDialog', 1, 'Watch a video for a free power-up!'),
   ('MasterChallengeVideoDialog', 2, 'A free power-up for a video?'),
-  ('MasterChallengeVideoDialog', 3, 'Watch and grow stronger!');
+  ('MasterChallengeVideoDialog', 3, 'Watch and grow stronger!'),
+  ('AchievementName', 1, 'Complete waves'),
+  ('AchievementName', 2, 'Watch videos');
 
 INSERT INTO TowerText (TowerTextType, TowerId, TextEN) VALUES
   ('Name', 1, 'Archer'),
