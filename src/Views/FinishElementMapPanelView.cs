@@ -1,15 +1,19 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace MTD.Views
 {
-    public class FinishElementMapPanelView : BasePanelView
+    /// <summary>
+    /// The lose panel's damage and rank, with the power stones that ShowFinishMapPanel granted
+    /// for the rank.
+    /// </summary>
+    public class FinishElementMapPanelView : LoseElementWavePanelView
     {
-        public void Init() { }
-        public void OnBtnSelectMapClick() { }
+        public Text RewardText;
+
+        public override void Init()
+        {
+            base.Init();
+            RewardText.text = UserService.GetRankReward(Map.MapLevel, UserService.UserData.TotalDamage).ToString();
+        }
     }
 }

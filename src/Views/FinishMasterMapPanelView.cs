@@ -1,15 +1,9 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
-using UnityEngine.UI;
-
 namespace MTD.Views
 {
-    public class FinishMasterMapPanelView : BasePanelView
+    /// <summary>
+    /// A won master challenge shows the same result as a lost one.
+    /// </summary>
+    public class FinishMasterMapPanelView : LoseMasterWavePanelView
     {
-        public void Init() { }
-        public void OnBtnSelectMapClick() { }
     }
 }

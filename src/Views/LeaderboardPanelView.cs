@@ -1,14 +1,20 @@
-using System;
-using System.Collections.Generic;
 using MTD.Business;
-using MTD.Services;
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace MTD.Views
 {
+    /// <summary>
+    /// The player's best submitted damage on the map's level (Normal or Hard).
+    /// </summary>
     public class LeaderboardPanelView : BasePanelView
     {
-        public void Init(Map map) { }
+        public Text BestDamageText;
+
+        public void Init(Map map)
+        {
+            BestDamageText.text = Converters.ShortDamageNumber(map.MapLevel == "Hard"
+                ? UserService.UserData.ElementHardMaxDamage
+                : UserService.UserData.ElementNormalMaxDamage);
+        }
     }
 }

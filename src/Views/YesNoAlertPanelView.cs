@@ -1,14 +1,10 @@
-using System;
-using System.Collections.Generic;
-using MTD.Business;
-using MTD.Services;
-using UnityEngine;
-using UnityEngine.UI;
-
 namespace MTD.Views
 {
     public class YesNoAlertPanelView : BasePanelView
     {
-        public void OnBtnNoClick() { }
+        public void OnBtnNoClick()
+        {
+            OnCloseButtonClick();
+        }
     }
 }
