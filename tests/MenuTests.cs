@@ -68,7 +68,7 @@ namespace MTD.Tests
                 Assert.Contains("CurrentWaveText: 1", shown);
                 Assert.Contains("DamageBuffText: Damage +50%", shown);
                 Assert.Contains("EarnCoinBuffText: Coins x2", shown);
-                Assert.Contains("BundleRemainTimeText: 3d 0h 0m", shown);
+                Assert.Contains("BundleRemainTimeText: 2d 23h 59m", shown);
                 Assert.Contains("CoinText: 600", shown);
                 Assert.False(hud.GachaNotice.activeSelf);
                 Assert.True(hud.AchievementNotice.activeSelf);
@@ -350,6 +350,7 @@ namespace MTD.Tests
                     vm.ServerLoadingPanelView, vm.FBSaveFoundPanelView, vm.SkillDamagePanelView, vm.ChooseSkillPanelView,
                     vm.ElementEffectPanelView, vm.SelectBuffOrTowerView, vm.MasterBonusmanPanelView,
                 });
+                vm.EarnTowerOverlayView.Init(game.User.GachaTowerPiece("Orb", 0, "Common"));
                 walk(false, false, new BasePanelView[]
                 {
                     vm.LoseWavePanelView, vm.LoseElementWavePanelView, vm.LoseMasterWavePanelView, vm.TowerInfoView,
@@ -364,6 +365,7 @@ namespace MTD.Tests
                 });
 
                 game.Do("call MainMenuView OnTowerCollectionButtonClick");
+                vm.AlertPanelView.Init("Alert");
                 vm.AlertPanelView.Show(false);
                 game.Do("key Escape");
                 Assert.True(!vm.AlertPanelView.IsShowing() && vm.IsMenuMode);

@@ -146,8 +146,8 @@ namespace MTD.Tests
                 Assert.Contains("mtd.orb.100: $0.99", shown);
                 vm.CurrencyStorePanelView.Close();
 
-                // The gem pull reveals by itself in a second; confirming closes the overlay and
-                // the gacha panel, which resumes the game.
+                // The gem pull reveals by itself in a second; confirming closes the overlay, and
+                // a new tower that fits a free slot goes to the tower edit mode.
                 game.Do("call TowerGachaPanelView OnGemGachaEpicButtonClick");
                 Assert.Equal(0, game.User.UserData.UserGem);
                 game.Run(1.5f);
@@ -155,7 +155,7 @@ namespace MTD.Tests
                 game.Do("call EarnTowerOverlayView OnConfirmButtonClick");
                 game.Do("call TowerGachaPanelView OnCloseButtonClick");
                 Assert.False(vm.TowerGachaPanelView.IsShowing());
-                Assert.Equal(1f, Time.timeScale);
+                Assert.True(vm.IsEditMode);
             }
         }
 
@@ -172,7 +172,7 @@ namespace MTD.Tests
                 Come(game, come, vm.SalesmanBundlePanelView, vm.SalesmanBundlePanelView.Init);
                 Assert.Contains("PriceText: $2.99", game.Do("show"));
                 game.Do("call SalesmanBundlePanelView OnRejectButtonClick");
-                Assert.Equal("LeaveSadly", salesman.ActionType);
+                Assert.Equal("Cooldown", salesman.ActionType);
                 Assert.False(vm.SalesmanBundlePanelView.IsShowing());
 
                 Come(game, come, vm.SalesmanPanelView, vm.SalesmanPanelView.Init);
@@ -188,14 +188,14 @@ namespace MTD.Tests
                 Come(game, come, vm.SalesmanPanelView, vm.SalesmanPanelView.Init);
                 game.Do("call SalesmanPanelView OnRejectButtonClick");
                 game.Run(0.5f);
-                Assert.Equal("LeaveSadly", salesman.ActionType);
+                Assert.Equal("Cooldown", salesman.ActionType);
                 Assert.False(vm.SalesmanPanelView.IsShowing());
 
                 Come(game, come, vm.SalesmanPanelView, vm.SalesmanPanelView.Init);
                 game.Run(29f);
                 Assert.Equal("Come", salesman.ActionType);
                 game.Run(1.5f);
-                Assert.Equal("LeaveSadly", salesman.ActionType);
+                Assert.Equal("Cooldown", salesman.ActionType);
                 Assert.False(vm.SalesmanPanelView.IsShowing());
             }
         }
@@ -220,7 +220,7 @@ namespace MTD.Tests
                 game.Do("call BonusmanPanelView OnWatchButtonClick");
                 Assert.Equal(53, game.User.UserData.UserGem);
                 Assert.True(bonusman.AdsWatched);
-                Assert.Equal("Leave", bonusman.ActionType);
+                Assert.Equal("Cooldown", bonusman.ActionType);
                 Assert.False(vm.BonusmanPanelView.IsShowing());
 
                 ComeWith("EarnCoinBuff");
@@ -235,7 +235,7 @@ namespace MTD.Tests
                 Assert.True(vm.NoAdsPanelView.IsShowing());
                 game.Do("call NoAdsPanelView OnConfirmButtonClick");
                 game.Do("call BonusmanPanelView OnRejectButtonClick");
-                Assert.Equal("LeaveSadly", bonusman.ActionType);
+                Assert.Equal("Cooldown", bonusman.ActionType);
                 Assert.Equal(30, game.User.UserData.UserOrb);
             }
         }
@@ -294,7 +294,7 @@ namespace MTD.Tests
                 game.Run(0.5f);
                 Assert.False(view.IsShowing());
                 Assert.True(game.User.UserData.UserMasterCoin < 100);
-                Assert.Equal("Leave", game.User.UserSalesman.ActionType);
+                Assert.Equal("Cooldown", game.User.UserSalesman.ActionType);
             }
         }
 
