@@ -51,6 +51,22 @@ namespace MTD.Host
                 card.ImageStar = Enumerable.Range(1, 3).Select(i => Child<Image>(card.gameObject, "ImageStar" + i)).ToArray();
             }
 
+            // The HUD's labels sit in the buttons and containers they belong to, so hiding one
+            // hides its label.
+            var hud = viewManager.HUDView;
+            Nest(hud.CurrentWaveButton, hud.CurrentWaveBg, hud.CurrentWaveText);
+            Nest(hud.DamageBuffContainer, hud.DamageBuffText);
+            Nest(hud.EarnCoinBuffContainer, hud.EarnCoinBuffText);
+            Nest(hud.BundleButton, hud.BundleIcon, hud.BundleRotateBg.transform, hud.BundleRemainTimeText);
+            Nest(hud.GameSpeedButton, hud.GameSpeedText, hud.GameSpeed1.transform, hud.GameSpeed2.transform);
+            Nest(hud.AutoButton, hud.AutoText);
+            Nest(hud.EventRemainTimeBg.transform, hud.EventRemainTimeText);
+            Nest(hud.BtnEvent.transform, hud.EventRemainTimeBg.transform);
+            Nest(hud.PowerStoneContainer.transform, hud.PowerStoneText);
+            Nest(hud.DamageButton.transform, hud.DamageBg, hud.CurrentDamageText);
+            Nest(hud.WaveProgressButton, hud.WaveProgressText);
+            Nest(hud.GachaButton, hud.GachaNotice.transform);
+
             // Components that the views look up on their wired objects.
             viewManager.HUDView.CurrentWaveButton.gameObject.AddComponent<ButtonScale>();
             viewManager.HUDView.GameSpeedButton.gameObject.AddComponent<ShakeObject>().enabled = false;
@@ -89,6 +105,14 @@ namespace MTD.Host
             string name = wired.name;
             Object.DestroyImmediate(wired.gameObject);
             return Child<VerticalLayoutGroup>(parent, name);
+        }
+
+        private static void Nest(Component parent, params Component[] children)
+        {
+            foreach (var child in children)
+            {
+                child.transform.SetParent(parent.transform, false);
+            }
         }
 
         internal static T Child<T>(GameObject parent, string name) where T : Component

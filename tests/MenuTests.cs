@@ -64,7 +64,7 @@ namespace MTD.Tests
                 string shown = game.Do("show");
                 Assert.Contains("GemText: 75", shown);
                 Assert.Contains("OrbText: 5\n", shown);
-                Assert.Contains("PowerStoneText: 200", shown);
+                Assert.DoesNotContain("PowerStoneText", shown);
                 Assert.Contains("CurrentWaveText: 1", shown);
                 Assert.Contains("DamageBuffText: Damage +50%", shown);
                 Assert.Contains("EarnCoinBuffText: Coins x2", shown);
@@ -74,6 +74,11 @@ namespace MTD.Tests
                 Assert.True(hud.AchievementNotice.activeSelf);
                 Assert.True(hud.BundleButton.gameObject.activeSelf);
                 Assert.True(hud.BtnFBInvite.activeSelf);
+
+                // Power stones show once an Element map has been played.
+                user.SelectMap(5);
+                hud.UpdatePowerStoneContianer();
+                Assert.Contains("PowerStoneText: 200", game.Do("show"));
             }
         }
 
