@@ -1,7 +1,0 @@
-namespace MTD.Services
-{
-    public partial interface IUserService
-    {
-        void FinishTutorial(string tutorialName);
-    }
-}
