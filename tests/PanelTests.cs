@@ -90,6 +90,17 @@ namespace MTD.Tests
                 vm.NewSelectMapPanelView.SelectMap(1);
                 Assert.False(vm.FinishMapPanelView.IsShowing());
 
+                // An insane map gives its reward tower the first time it is finished only.
+                for (int finish = 1; finish <= 2; finish++)
+                {
+                    Play(game, 3, 3);
+                    game.Do("call HUDView OnCompleteWaveButtonClick");
+                    Assert.Equal(finish == 1, vm.EarnTowerOverlayView.IsShowing());
+                    Assert.True(game.User.GetUserTowerGroupByTowerId(3).IsOwned);
+                    vm.EarnTowerOverlayView.Close();
+                    vm.FinishMapPanelView.Close();
+                }
+
                 // Element map: 9000 damage on Normal is rank A, worth 30 power stones.
                 Play(game, 5, 3);
                 data.TotalDamage = 9000;

@@ -141,5 +141,6 @@ namespace MTD.Services
         void SpendOrb(long amount);
         void FinishTutorial(string tutorialName);
         GachaInfo SummonEventTower(UserEvent userEvent);
+        GachaInfo EarnMapRewardTower();
     }
 }

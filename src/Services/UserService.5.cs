@@ -453,6 +453,27 @@ namespace MTD.Services
 
         #endregion
 
+        #region Map Reward
+
+        /// <summary>
+        /// The first time a map with a reward tower is finished, the tower gets the pieces of its
+        /// next gacha level; the map is then rewarded. Null when there is nothing to give.
+        /// </summary>
+        public GachaInfo EarnMapRewardTower()
+        {
+            UserMap userMap = GetUserMap(UserData.CurrentMapId);
+            if (userMap.Map.RewardTowerId == 0 || userMap.Rewarded)
+            {
+                return null;
+            }
+            userMap.Rewarded = true;
+            UserMapDao.Save(userMap);
+            UserTowerGroup userTowerGroup = GetUserTowerGroupByTowerId(userMap.Map.RewardTowerId);
+            return AddTowerPiece(userTowerGroup, userTowerGroup.NextPieceCount);
+        }
+
+        #endregion
+
         #region Wave Config
 
         private List<WaveConfig> _WaveConfigList;

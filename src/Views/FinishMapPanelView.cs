@@ -1,10 +1,13 @@
+using System.Collections.Generic;
+using MTD.Services;
 using UnityEngine.UI;
 
 namespace MTD.Views
 {
     /// <summary>
-    /// Shown when the last wave of a normal or insane map is cleared. Continue leads to the map
-    /// select, which closes this panel once a map is picked.
+    /// Shown when the last wave of a normal or insane map is cleared, with the map's reward tower
+    /// revealed over it the first time. Continue leads to the map select, which closes this panel
+    /// once a map is picked.
     /// </summary>
     public class FinishMapPanelView : BasePanelView
     {
@@ -13,6 +16,13 @@ namespace MTD.Views
         public void Init()
         {
             WaveText.text = UserService.UserData.CurrentWave.ToString();
+
+            GachaInfo rewardTower = UserService.EarnMapRewardTower();
+            if (rewardTower != null)
+            {
+                ViewManager.EarnTowerOverlayView.Show(true);
+                ViewManager.EarnTowerOverlayView.Init(new List<GachaInfo> { rewardTower });
+            }
         }
 
         public void OnContinueButtonClick()
