@@ -44,7 +44,7 @@ namespace MTD.Host
                 case "show":
                     return Show();
                 default:
-                    return "unknown command: " + words[0];
+                    return Fail("unknown command: " + words[0]);
             }
         }
 
@@ -56,7 +56,7 @@ namespace MTD.Host
         {
             if (words.Length < 2)
             {
-                return "usage: call <Component>[#n] <Method> [args]";
+                return Fail("usage: call <Component>[#n] <Method> [args]");
             }
             string[] target = words[0].Split('#');
             int index = target.Length > 1 ? int.Parse(target[1]) - 1 : 0;
@@ -66,7 +66,7 @@ namespace MTD.Host
                 .ToList();
             if (index >= components.Count)
             {
-                return "no active " + words[0];
+                return Fail("no active " + words[0]);
             }
             var component = components[index];
             string[] args = words.Skip(2).ToArray();
@@ -76,12 +76,19 @@ namespace MTD.Host
                     && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
             if (method == null)
             {
-                return "no method " + words[1] + " with " + args.Length + " arguments on " + target[0];
+                return Fail("no method " + words[1] + " with " + args.Length + " arguments on " + target[0]);
             }
             var parameters = method.GetParameters();
             object[] values = parameters.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
             method.Invoke(component, values);
             Frame();
+            return string.Empty;
+        }
+
+        /// <summary>A command that cannot run is an error of the session, as the exit code tells.</summary>
+        private static string Fail(string message)
+        {
+            Debug.LogError(message);
             return string.Empty;
         }
 

@@ -44,7 +44,7 @@ namespace MTD.Views
             userTowerSlotList.ForEach(x => x.BuffTowerList.Clear());
             foreach (UserTowerSlot userTowerSlot in userTowerSlotList.Where(x => x.UserTowerGroup != null))
             {
-                string skillType = userTowerSlot.UserTowerGroup.CurrentUserTower.TowerSkill.TowerSkillType;
+                string skillType = userTowerSlot.UserTowerGroup.CurrentUserTower.TowerSkill?.TowerSkillType;
                 if (skillType == "AdjacentAttackBuff" || skillType == "AdjacentSpeedBuff")
                 {
                     UserService.AddToBuffTowerList(userTowerSlot.UserTowerGroup, userTowerSlotList.Where(x => Mathf.Abs(x.Slot - userTowerSlot.Slot) == 1).ToList());
