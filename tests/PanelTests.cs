@@ -397,6 +397,8 @@ namespace MTD.Tests
                 Assert.Contains("AttackDescriptionText: Deals <color=#1ED1D8>20</color> damage every <color=#1ED1D8>1s</color>.", shown);
                 Assert.Contains("SkillNameText: Skill: Frost Mage Skill", shown);
                 Assert.Contains("SkillDescriptionText: Skill deals <color=#1ED1D8>3000%</color> for <color=#1ED1D8>2.4s</color> every <color=#1ED1D8>5s</color>.", shown);
+                Assert.Equal("tower_3", vm.TowerDetailPanelView.TowerImage.sprite.name);
+                Assert.Equal("enemy_5", vm.GetEnemySprite(5).name);
                 var stars = vm.TowerDetailPanelView.ImageStarList;
                 Assert.Equal(new[] { true, true, false }, stars.Select(x => x.gameObject.activeSelf));
                 vm.UpdateGachaLevelStarList(6, stars);
