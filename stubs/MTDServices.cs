@@ -1,5 +1,5 @@
 // Stand-ins for the analytics and leaderboard SDKs the game wraps (Tapjoy, AppsFlyer, the platform
-// leaderboard): nothing is sent; each call is logged and kept in Sent.
+// leaderboard): nothing is sent; each call is logged, and Tapjoy's are kept in Sent.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,25 +35,19 @@ namespace MTD.Services
             public string Sku;
         }
 
-        public List<string> Sent { get; } = new List<string>();
-
         public void ValidateIap(TrackIapEventParams param)
         {
-            Sent.Add(param.Sku + " " + param.Revenue + " " + param.Currency);
             Debug.Log("appsflyer iap: " + param.Sku + " " + param.Revenue + " " + param.Currency);
         }
     }
 
     public class SocialService
     {
-        /// <summary>Signed in to the leaderboard service; false until a caller signs in.</summary>
-        public bool Inited { get; set; }
-
-        public List<string> Sent { get; } = new List<string>();
+        /// <summary>Signed in to the leaderboard service: never, here.</summary>
+        public bool Inited { get; }
 
         public void ReportLeaderBoardScore(string leaderboardId, long score)
         {
-            Sent.Add(leaderboardId + " " + score);
             Debug.Log("leaderboard " + leaderboardId + ": " + score);
         }
     }

@@ -1,5 +1,4 @@
-// Stand-in for Melsatra's analytics service: events are not sent, only logged and kept in Tracked.
-using System.Collections.Generic;
+// Stand-in for Melsatra's analytics service: events are not sent, only logged.
 using UnityEngine;
 
 namespace Melsatra.TrackEventService
@@ -15,8 +14,6 @@ namespace Melsatra.TrackEventService
 
     public class TrackEventService : ITrackEventService
     {
-        public List<string> Tracked { get; } = new List<string>();
-
         public void TrackEvent(string eventName)
         {
             TrackEvent(eventName, null);
@@ -24,9 +21,7 @@ namespace Melsatra.TrackEventService
 
         public void TrackEvent(string eventName, string value)
         {
-            string line = value == null ? eventName : eventName + " " + value;
-            Tracked.Add(line);
-            Debug.Log("track: " + line);
+            Debug.Log("track: " + (value == null ? eventName : eventName + " " + value));
         }
 
         public void OnProcessPurchase(UnityEngine.Purchasing.Product product, float price)

@@ -32,14 +32,12 @@ namespace UnityEngine
 
         /// <summary>The upper bound is excluded, as in Unity.</summary>
         public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
-
-        public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
     }
 
     public enum SystemLanguage
     {
         ChineseTraditional, ChineseSimplified, English, French, Portuguese, Japanese, Korean, Thai,
-        German, Spanish, Unknown
+        German, Spanish
     }
 
     public static class Application
@@ -47,12 +45,12 @@ namespace UnityEngine
         /// <summary>The save folder; the host sets it from --data.</summary>
         public static string persistentDataPath { get; set; } = "save";
 
-        public static string streamingAssetsPath { get; set; } =
+        public static string streamingAssetsPath { get; } =
             Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 
-        public static string version { get; set; } = "1.0.0";
+        public static string version { get; } = "1.0.0";
 
         public static bool isPlaying { get; set; } = true;
 
@@ -73,11 +71,9 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get; internal set; }
     }
 
     /// <summary>
@@ -115,8 +111,6 @@ namespace UnityEngine
         internal static void Reload() { _values = null; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void SetString(string key, string value) { Values[key] = value; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
@@ -127,12 +121,12 @@ namespace UnityEngine
             return Values.TryGetValue(key, out var v) ? v : defaultValue;
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key)
         {
-            return Values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Any, CultureInfo.InvariantCulture, out var i) ? i : defaultValue;
+            return Values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Any, CultureInfo.InvariantCulture, out var i) ? i : 0;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
+        public static float GetFloat(string key, float defaultValue)
         {
             return Values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Any, CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         }

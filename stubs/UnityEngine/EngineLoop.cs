@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's player loop (UnityEngine): the host steps frames by hand; each
-// frame runs Start, FixedUpdate, Update, Invoke, coroutines, DOTween, LateUpdate and Destroy.
+// frame runs Start, FixedUpdate, Update, Invoke, DOTween, LateUpdate and Destroy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,18 +10,14 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        internal sealed class InvokeEntry { public MonoBehaviour target; public MethodInfo method; public double due; public float repeat; public bool cancelled; }
+        internal sealed class InvokeEntry { public MonoBehaviour target; public MethodInfo method; public double due; }
 
         internal static readonly List<GameObject> Roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> PendingStarts = new List<MonoBehaviour>();
         internal static readonly List<InvokeEntry> Invokes = new List<InvokeEntry>();
-        internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         private static readonly List<(Object obj, double due)> _destroyQueue = new List<(Object, double)>();
         private static double _time, _unscaledTime, _fixedAccumulator;
-
-        /// <summary>Fill null inspector fields of added components (see AutoWiring). Default true.</summary>
-        public static bool AutoWire { get; set; } = true;
 
         /// <summary>Rethrow exceptions from game callbacks instead of logging them (for tests).</summary>
         public static bool ThrowOnError { get; set; }
@@ -41,7 +36,6 @@ namespace UnityEngine
             _time += Time.deltaTime;
             Time.unscaledTime = (float)_unscaledTime;
             Time.time = (float)_time;
-            Time.frameCount++;
             Input.BeginFrame();
 
             for (int guard = 0; PendingStarts.Count > 0 && guard < 100; guard++)
@@ -53,27 +47,23 @@ namespace UnityEngine
                     mb._startQueued = false;
                     if (mb._destroyed || !mb._live || mb._started) continue;
                     mb._started = true;
-                    if (mb.Send(Msg.Start) is IEnumerator routine) mb.StartCoroutine(routine);
+                    mb.Send(Msg.Start);
                 }
             }
 
-            if (Time.fixedDeltaTime > 0f)
+            float frameDelta = Time.deltaTime;
+            _fixedAccumulator += frameDelta;
+            Time.deltaTime = Time.fixedDeltaTime;
+            for (int n = 0; _fixedAccumulator >= Time.fixedDeltaTime - 1e-7 && n < 10; n++)
             {
-                float frameDelta = Time.deltaTime;
-                _fixedAccumulator += frameDelta;
-                Time.deltaTime = Time.fixedDeltaTime;
-                for (int n = 0; _fixedAccumulator >= Time.fixedDeltaTime - 1e-7 && n < 10; n++)
-                {
-                    _fixedAccumulator -= Time.fixedDeltaTime;
-                    SendAll(Msg.FixedUpdate);
-                }
-                if (_fixedAccumulator > Time.fixedDeltaTime) _fixedAccumulator = 0;
-                Time.deltaTime = frameDelta;
+                _fixedAccumulator -= Time.fixedDeltaTime;
+                SendAll(Msg.FixedUpdate);
             }
+            if (_fixedAccumulator > Time.fixedDeltaTime) _fixedAccumulator = 0;
+            Time.deltaTime = frameDelta;
 
             SendAll(Msg.Update);
             RunInvokes();
-            RunCoroutines();
             DG.Tweening.DOTween.Update(Time.deltaTime, Time.unscaledDeltaTime);
             SendAll(Msg.LateUpdate);
             RunDestroys();
@@ -82,7 +72,7 @@ namespace UnityEngine
         }
 
         /// <summary>Steps frames of the given length until that much unscaled time has passed.</summary>
-        public static void Run(float seconds, float step = 1f / 60f)
+        public static void Run(float seconds, float step)
         {
             if (step <= 0f) throw new ArgumentOutOfRangeException(nameof(step));
             for (double left = seconds; left > step * 1e-3; left -= step) Step(step);
@@ -92,13 +82,12 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in GameObject.AllObjects(true).ToList()) go.MarkDestroyed();
-            Roots.Clear(); Behaviours.Clear(); PendingStarts.Clear(); Invokes.Clear(); Coroutines.Clear(); _destroyQueue.Clear();
+            Roots.Clear(); Behaviours.Clear(); PendingStarts.Clear(); Invokes.Clear(); _destroyQueue.Clear();
             DG.Tweening.DOTween.Clear();
             Input.Clear();
             _time = _unscaledTime = _fixedAccumulator = 0;
             Time.timeScale = 1f;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
-            Time.frameCount = 0;
             Application.isPlaying = true;
             PlayerPrefs.Reload();
         }
@@ -157,46 +146,9 @@ namespace UnityEngine
 
         private static void RunInvokes()
         {
-            foreach (var e in Invokes.ToArray())
-            {
-                if (e.cancelled || e.due > _time) continue;
-                if (!e.target) { e.cancelled = true; continue; }
-                if (e.repeat > 0f) e.due += e.repeat; else e.cancelled = true;
-                e.target.Call(e.method);
-            }
-            Invokes.RemoveAll(e => e.cancelled);
-        }
-
-        private static void RunCoroutines()
-        {
-            foreach (var co in Coroutines.ToArray())
-            {
-                if (co.done) continue;
-                if (!co.owner || !co.owner._gameObject._activeInHierarchy) { co.done = true; continue; }
-                if (co.wait is Coroutine other ? other.done : Time.frameCount > co.frame && (co.realtime ? _unscaledTime : _time) >= co.until) Advance(co);
-            }
-            Coroutines.RemoveAll(c => c.done);
-        }
-
-        /// <summary>Runs a coroutine up to its next yield; nested enumerators run inside it.</summary>
-        internal static void Advance(Coroutine co)
-        {
-            while (!co.done)
-            {
-                if (co.stack.Count == 0) { co.done = true; return; }
-                var top = co.stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { co.done = true; Report(e); return; }
-                if (!moved) { co.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                co.wait = y;
-                co.frame = Time.frameCount;
-                co.realtime = y is WaitForSecondsRealtime;
-                co.until = y is WaitForSeconds w ? _time + w.seconds : y is WaitForSecondsRealtime r ? _unscaledTime + r.waitTime : double.MinValue;
-                return;
-            }
+            var due = Invokes.Where(e => e.due <= _time).ToList();
+            Invokes.RemoveAll(e => e.due <= _time);
+            foreach (var e in due) if (e.target) e.target.Call(e.method);
         }
     }
 }

@@ -10,37 +10,17 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public static readonly float Epsilon = float.Epsilon;
 
-        public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int i) { return Math.Abs(i); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
-        public static int Min(int a, int b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        /// <summary>Halves round to even, as in Unity.</summary>
-        public static float Round(float f) { return (float)Math.Round(f); }
-        public static int RoundToInt(float f) { return (int)Math.Round(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
-        public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f); }
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-        }
     }
 
     public struct Vector2 : IEquatable<Vector2>
@@ -49,28 +29,7 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
-        public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
-
-        public float sqrMagnitude { get { return x * x + y * y; } }
-        public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
-        public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
-
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
         public bool Equals(Vector2 o) { return x == o.x && y == o.y; }
         public override bool Equals(object o) { return o is Vector2 v && Equals(v); }
@@ -88,22 +47,13 @@ namespace UnityEngine
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
-        public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
-        public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
         public Vector3 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
         {
@@ -113,9 +63,7 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -141,15 +89,7 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, Mathf.Cos(h));
         }
 
-        /// <summary>Rotates about z, then x, then y, as Unity does.</summary>
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-        }
-
-        public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
-        /// <summary>Angles in [0, 360), in the order Euler uses.</summary>
+        /// <summary>Angles in [0, 360), for a rotation about z, then x, then y, as Unity does.</summary>
         public Vector3 eulerAngles
         {
             get
@@ -161,31 +101,9 @@ namespace UnityEngine
                 else ey = Math.Atan2(Math.Sign(sx) * 2.0 * (qx * qy - qw * qz), 1.0 - 2.0 * (qy * qy + qz * qz)); // gimbal lock
                 return new Vector3(Norm((float)(Math.Atan2(sx, cx) * 180.0 / Math.PI)), Norm((float)(ey * 180.0 / Math.PI)), Norm((float)(ez * 180.0 / Math.PI)));
             }
-            set { this = Euler(value); }
         }
 
         internal static float Norm(float deg) { float r = Mathf.Repeat(deg, 360f); return r >= 359.9999f || r < 0.0001f ? 0f : r; }
-
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            var u = new Vector3(q.x, q.y, q.z);
-            Vector3 t = 2f * Vector3.Cross(u, v);
-            return v + q.w * t + Vector3.Cross(u, t);
-        }
-
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
         public bool Equals(Quaternion o) { return x == o.x && y == o.y && z == o.z && w == o.w; }
         public override bool Equals(object o) { return o is Quaternion q && Equals(q); }
@@ -198,21 +116,8 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
-        public static Color white { get { return new Color(1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f); } }
-        public static Color red { get { return new Color(1f, 0f, 0f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
-        public static Color gray { get { return grey; } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
-        public static bool operator ==(Color x, Color y) { return new Vector3(x.r - y.r, x.g - y.g, x.b - y.b).sqrMagnitude + (x.a - y.a) * (x.a - y.a) < 9.99999944E-11f; }
-        public static bool operator !=(Color x, Color y) { return !(x == y); }
+        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 
         public bool Equals(Color o) { return r == o.r && g == o.g && b == o.b && a == o.a; }
         public override bool Equals(object o) { return o is Color c && Equals(c); }
@@ -227,10 +132,6 @@ namespace UnityEngine
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-        public static implicit operator Color32(Color c) { return new Color32(B(c.r), B(c.g), B(c.b), B(c.a)); }
-        private static byte B(float f) { return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f); }
-
-        public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 
     public struct Rect : IEquatable<Rect>
@@ -238,10 +139,9 @@ namespace UnityEngine
         public float x, y, width, height;
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+        public Vector2 position { get { return new Vector2(x, y); } }
+        public Vector2 size { get { return new Vector2(width, height); } }
 
         public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
         public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): headless game objects, components and transforms,
-// the scene registry, lifecycle messages, inspector auto-wiring, Instantiate/Destroy, coroutines
-// and Invoke. Nothing is drawn; EngineLoop drives the frames.
+// the scene registry, lifecycle messages, inspector auto-wiring, Instantiate/Destroy and Invoke.
+// Nothing is drawn; EngineLoop drives the frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get { return _name; } set { _name = value; } }
 
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
@@ -32,29 +31,21 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !(o is null) && !o._destroyed; }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, default); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, null, default); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, default); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null, default); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return (T)Instantiate((Object)original, position, rotation, parent);
+            return (T)Cloner.Clone(original, parent, position, rotation);
         }
 
         /// <summary>Happens at the end of the current frame, or after t seconds of scaled time.</summary>
         public static void Destroy(Object obj, float t = 0f) { EngineLoop.QueueDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (obj) obj.DestroyNow(); }
-        public static void DontDestroyOnLoad(Object target) { }
 
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-
-        /// <summary>Game objects and components of the active objects of the scene.</summary>
-        public static T[] FindObjectsOfType<T>() where T : Object
+        /// <summary>The first of the game objects and components of the active objects of the scene.</summary>
+        public static T FindObjectOfType<T>() where T : Object
         {
-            return GameObject.AllObjects(false).SelectMany(go => go._components.Where(c => !c._destroyed).Cast<Object>().Prepend(go)).OfType<T>().ToArray();
+            return GameObject.AllObjects(false).SelectMany(go => go._components.Where(c => !c._destroyed).Cast<Object>().Prepend(go)).OfType<T>().FirstOrDefault();
         }
 
         internal virtual void DestroyNow() { _destroyed = true; }
@@ -68,7 +59,6 @@ namespace UnityEngine
         internal readonly RectTransform _transform;
         internal bool _activeSelf = true, _activeInHierarchy;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool register)
@@ -84,7 +74,6 @@ namespace UnityEngine
         public Transform transform { get { return _transform; } }
         public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return _activeInHierarchy; } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value) { if (!_destroyed && _activeSelf != value) { _activeSelf = value; RefreshActive(); } }
 
@@ -108,34 +97,19 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T), null, 0); }
-        public Component AddComponent(Type componentType) { return AddComponent(componentType, null, 0); }
 
         internal Component AddComponent(Type type, List<Type> chain, int depth)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return _transform;
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
-            if (EngineLoop.AutoWire) AutoWiring.Wire(c, chain ?? new List<Type>(), depth);
+            AutoWiring.Wire(c, chain ?? new List<Type>(), depth);
             c.UpdateState();
             return c;
         }
 
         public T GetComponent<T>() { return _components.Where(c => !c._destroyed).OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return _components.FirstOrDefault(c => !c._destroyed && type.IsInstanceOfType(c)); }
-        public T[] GetComponents<T>() { return _components.Where(c => !c._destroyed).OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Walk(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray(); }
-
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (Transform t = _transform; !(t is null); t = t._parent)
-            {
-                if (!includeInactive && !t._gameObject._activeInHierarchy) continue;
-                var c = t._gameObject.GetComponent<T>();
-                if (!(c is null)) return c;
-            }
-            return default;
-        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Walk(includeInactive).SelectMany(go => go._components.Where(c => !c._destroyed).OfType<T>()).ToArray(); }
 
         /// <summary>This object and its descendants, parents first; inactive branches only on request.</summary>
         internal IEnumerable<GameObject> Walk(bool includeInactive)
@@ -149,8 +123,6 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> AllObjects(bool includeInactive) { return EngineLoop.Roots.ToArray().SelectMany(r => r.Walk(includeInactive)); }
 
         public static GameObject FindGameObjectWithTag(string tag) { return AllObjects(false).FirstOrDefault(g => g.tag == tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return AllObjects(false).Where(g => g.tag == tag).ToArray(); }
-        public static GameObject Find(string name) { return AllObjects(false).FirstOrDefault(g => g.name == name); }
 
         internal override void DestroyNow()
         {
@@ -178,15 +150,21 @@ namespace UnityEngine
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject?._transform; } }
         public override string name { get { return _gameObject?.name; } set { if (!(_gameObject is null)) _gameObject.name = value; } }
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
-        public bool CompareTag(string t) { return _gameObject.tag == t; }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>(bool includeInactive = false) { return _gameObject.GetComponentInParent<T>(includeInactive); }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; !(t is null); t = t._parent)
+            {
+                if (!t._gameObject._activeInHierarchy) continue;
+                var c = t._gameObject.GetComponent<T>();
+                if (!(c is null)) return c;
+            }
+            return default;
+        }
 
         internal virtual void UpdateState() { }
 
@@ -232,20 +210,19 @@ namespace UnityEngine
             return _named[(type, name)] = m;
         }
 
-        internal object Send(Msg msg)
+        internal void Send(Msg msg)
         {
             var type = GetType();
             if (!_messages.TryGetValue(type, out var ms))
                 _messages[type] = ms = Enum.GetNames(typeof(Msg)).Select(n => FindMethod(type, n)).ToArray();
-            return Call(ms[(int)msg]);
+            Call(ms[(int)msg]);
         }
 
-        internal object Call(MethodInfo m)
+        internal void Call(MethodInfo m)
         {
-            if (m == null) return null;
-            try { return m.Invoke(this, null); }
+            if (m == null) return;
+            try { m.Invoke(this, null); }
             catch (TargetInvocationException e) { EngineLoop.Report(e.InnerException ?? e); }
-            return null;
         }
 
         internal override void UpdateState()
@@ -264,43 +241,15 @@ namespace UnityEngine
             _live = want;
             Send(want ? Msg.OnEnable : Msg.OnDisable);
             if (want && !_started && !_startQueued) { _startQueued = true; EngineLoop.PendingStarts.Add(this); }
-            if (!want && !_gameObject._activeInHierarchy) StopAllCoroutines();
         }
 
         /// <summary>Calls the named method after time seconds of scaled time, unless this is destroyed.</summary>
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
             var m = FindMethod(GetType(), methodName);
             if (m == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
-            EngineLoop.Invokes.Add(new EngineLoop.InvokeEntry { target = this, method = m, due = EngineLoop.Now + time, repeat = repeatRate });
+            EngineLoop.Invokes.Add(new EngineLoop.InvokeEntry { target = this, method = m, due = EngineLoop.Now + time });
         }
-
-        public void CancelInvoke() { foreach (var e in EngineLoop.Invokes) if (e.target == this) e.cancelled = true; }
-        public void CancelInvoke(string methodName) { foreach (var e in EngineLoop.Invokes) if (e.target == this && e.method.Name == methodName) e.cancelled = true; }
-        public bool IsInvoking() { return EngineLoop.Invokes.Any(e => !e.cancelled && e.target == this); }
-        public bool IsInvoking(string methodName) { return EngineLoop.Invokes.Any(e => !e.cancelled && e.target == this && e.method.Name == methodName); }
-
-        /// <summary>The first step runs now; later steps run once per frame after Update.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            if (routine == null) return null;
-            if (_destroyed || _gameObject is null || !_gameObject._activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
-                return null;
-            }
-            var co = new Coroutine { owner = this, routine = routine };
-            co.stack.Push(routine);
-            EngineLoop.Coroutines.Add(co);
-            EngineLoop.Advance(co);
-            return co;
-        }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in EngineLoop.Coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in EngineLoop.Coroutines) if (c.owner == this) c.done = true; }
     }
 
     public class Transform : Component, IEnumerable
@@ -308,12 +257,9 @@ namespace UnityEngine
         [NonSerialized] internal Transform _parent;
         [NonSerialized] internal List<Transform> _children = new List<Transform>();
         private Vector3 _localPosition, _euler, _localScale = Vector3.one;
-        private Quaternion _rotation = Quaternion.identity;
 
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public Transform root { get { var t = this; while (!(t._parent is null)) t = t._parent; return t; } }
+        public Transform parent { get { return _parent; } }
         public int childCount { get { return _children.Count; } }
-        public Transform GetChild(int index) { return _children[index]; }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -334,29 +280,17 @@ namespace UnityEngine
         internal void Unlink() { if (_parent is null) EngineLoop.Roots.Remove(_gameObject); else _parent._children.Remove(this); _parent = null; }
         internal void Link(Transform p) { _parent = p; if (p is null) EngineLoop.Roots.Add(_gameObject); else p._children.Add(this); }
 
-        /// <summary>A direct child by name, or a path of names separated by '/'.</summary>
-        public Transform Find(string path)
+        public void SetAsLastSibling()
         {
-            var t = this;
-            foreach (var part in path.Split('/')) if ((t = t?._children.FirstOrDefault(c => c.name == part)) is null) return null;
-            return t;
+            var siblings = _parent is null ? (IList)EngineLoop.Roots : _parent._children;
+            object self = _parent is null ? (object)_gameObject : this;
+            siblings.Remove(self);
+            siblings.Add(self);
         }
 
-        public bool IsChildOf(Transform p) { for (var t = this; !(t is null); t = t._parent) if (t == p) return true; return false; }
-
-        private IList Siblings { get { return _parent is null ? (IList)EngineLoop.Roots : _parent._children; } }
-        private object Self { get { return _parent is null ? (object)_gameObject : this; } }
-        public int GetSiblingIndex() { return Siblings.IndexOf(Self); }
-
-        public void SetSiblingIndex(int index) { var s = Siblings; s.Remove(Self); s.Insert(Mathf.Clamp(index, 0, s.Count), Self); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void DetachChildren() { foreach (var c in _children.ToArray()) c.SetParent(null); }
         public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
-        public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
-
-        /// <summary>Parent's world position plus localPosition; rotation and scale are not composed.</summary>
+        /// <summary>Parent's world position plus the local position; rotation and scale are not composed.</summary>
         public Vector3 position
         {
             get { return _parent is null ? _localPosition : _parent.position + _localPosition; }
@@ -364,9 +298,7 @@ namespace UnityEngine
         }
 
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-        public Vector3 lossyScale { get { return _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
-        public Quaternion localRotation { get { return _rotation; } set { _rotation = value; _euler = value.eulerAngles; } }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
+        public Quaternion rotation { set { _euler = value.eulerAngles; } }
 
         public Vector3 localEulerAngles
         {
@@ -374,12 +306,11 @@ namespace UnityEngine
             set
             {
                 _euler = new Vector3(Quaternion.Norm(value.x), Quaternion.Norm(value.y), Quaternion.Norm(value.z));
-                _rotation = Quaternion.Euler(value);
             }
         }
 
         public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += translation; }
+        public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
     }
 
     public class RectTransform : Transform
@@ -387,8 +318,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
     }
 
     /// <summary>

@@ -1,14 +1,13 @@
 // Stand-in for Unity UI (UnityEngine.UI) and Unity IAP's Product (UnityEngine.Purchasing):
-// headless widgets that only keep their state (text, colour, sprite, fill, values, click listeners).
+// headless widgets that only keep their state (text, colour, sprite, fill, toggle); nothing
+// clicks them.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public virtual void SetNativeSize() { }
     }
@@ -19,15 +18,12 @@ namespace UnityEngine.UI
     {
         private string _text = "";
         public string text { get { return _text; } set { _text = value ?? ""; } }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
     {
-        private float _fillAmount = 1f;
         public Sprite sprite { get; set; }
-        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
-        public bool preserveAspect { get; set; }
+        public float fillAmount { get; set; } = 1f;
     }
 
     public class Selectable : Behaviour
@@ -37,35 +33,13 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        /// <summary>Listeners added by code; an exception in one is reported like other engine callbacks.</summary>
+        /// <summary>Nothing here clicks a button, so a listener added by code is never called.</summary>
         public class ButtonClickedEvent
         {
-            private readonly List<Action> _listeners = new List<Action>();
-            public void AddListener(Action call) { _listeners.Add(call); }
-            public void RemoveListener(Action call) { _listeners.Remove(call); }
-            public void RemoveAllListeners() { _listeners.Clear(); }
-
-            public void Invoke()
-            {
-                foreach (var listener in _listeners.ToArray())
-                {
-                    try { listener(); }
-                    catch (Exception e) { EngineLoop.Report(e); }
-                }
-            }
+            public void AddListener(Action call) { }
         }
 
-        // Not copied by Instantiate: Unity does not serialize listeners added by code either.
-        [NonSerialized] private ButtonClickedEvent _onClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
-    }
-
-    public class Slider : Selectable
-    {
-        private float _value;
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public float value { get { return _value; } set { _value = Mathf.Clamp(value, minValue, maxValue); } }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable
@@ -73,17 +47,10 @@ namespace UnityEngine.UI
         public bool isOn { get; set; }
     }
 
-    public class ScrollRect : Behaviour
-    {
-        public RectTransform content { get; set; }
-        public float verticalNormalizedPosition { get; set; } = 1f;
-        public float horizontalNormalizedPosition { get; set; }
-    }
+    public class ScrollRect : Behaviour { }
 
     public class LayoutGroup : Behaviour { }
     public class VerticalLayoutGroup : LayoutGroup { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { }
 
     public class Shadow : Behaviour
     {
@@ -92,7 +59,6 @@ namespace UnityEngine.UI
 
     public class Outline : Shadow { }
     public class GraphicRaycaster : Behaviour { }
-    public class CanvasScaler : Behaviour { }
 }
 
 namespace UnityEngine.Purchasing
