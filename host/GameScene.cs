@@ -75,7 +75,6 @@ namespace MTD.Host
 
             WireBattle(viewManager, prefabs);
             WirePanels(viewManager, prefabs);
-            WireMenus(viewManager, prefabs);
             WireTutorial(viewManager, prefabs);
 
             // Every view under the root waits, inactive, until something shows it.
@@ -95,7 +94,6 @@ namespace MTD.Host
         // look up on their wired objects.
         static partial void WireBattle(ViewManager viewManager, GameObject prefabs);
         static partial void WirePanels(ViewManager viewManager, GameObject prefabs);
-        static partial void WireMenus(ViewManager viewManager, GameObject prefabs);
         static partial void WireTutorial(ViewManager viewManager, GameObject prefabs);
 
         /// <summary>A list grid is a vertical layout, which the wiring cannot tell from its field type.</summary>
