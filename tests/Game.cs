@@ -33,6 +33,14 @@ namespace MTD.Tests
             Run(2f);
         }
 
+        /// <summary>A first launch with the tutorial skipped by its button: the wave runs.</summary>
+        public static Game Played(bool cheat = true, Action<string> beforeStart = null)
+        {
+            var game = new Game(cheat: cheat, beforeStart: beforeStart);
+            game.Do("call HUDView OnSkipTutorialButtonClick");
+            return game;
+        }
+
         public IUserService User { get { return SC.Resolve<IUserService>(); } }
 
         public ViewManager ViewManager { get { return UnityEngine.Object.FindObjectOfType<ViewManager>(); } }

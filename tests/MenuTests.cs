@@ -9,14 +9,6 @@ namespace MTD.Tests
 {
     public class MenuTests
     {
-        /// <summary>A first launch with the tutorial skipped by the cheat button: the wave runs.</summary>
-        private static Game Played(Action<string> beforeStart = null)
-        {
-            var game = new Game(cheat: true, beforeStart: beforeStart);
-            game.Do("call HUDView OnSkipTutorialButtonClick");
-            return game;
-        }
-
         /// <summary>
         /// The launch after a played one: no intro, the What's New panel first, and the wave that
         /// was running started again from tower setup.
@@ -24,7 +16,7 @@ namespace MTD.Tests
         private static Game Relaunched(Action<string> beforeStart = null)
         {
             string dataPath;
-            using (var first = Played())
+            using (var first = Game.Played())
             {
                 first.Quit();
                 dataPath = first.DataPath;
@@ -47,7 +39,7 @@ namespace MTD.Tests
         [Fact]
         public void HudTextsAndNoticesFollowUserData()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var user = game.User;
                 var hud = game.ViewManager.HUDView;
@@ -85,7 +77,7 @@ namespace MTD.Tests
         [Fact]
         public void HudButtonsOpenTheirPanelsAndCheatsPlayTheWave()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var vm = game.ViewManager;
                 var user = game.User;
@@ -123,7 +115,7 @@ namespace MTD.Tests
         [Fact]
         public void InviteAndAchievementRewardsAreCollected()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var vm = game.ViewManager;
                 var user = game.User;
@@ -194,7 +186,7 @@ namespace MTD.Tests
         [Fact]
         public void MapSelectLocksSpendsEnergyAndStartsTowerSetup()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var vm = game.ViewManager;
                 var user = game.User;
@@ -258,7 +250,7 @@ namespace MTD.Tests
         [Fact]
         public void MenuAndEditModesPauseTheGame()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var vm = game.ViewManager;
                 game.Do("call MainMenuView OnPlayerSkillButtonClick");
@@ -282,7 +274,7 @@ namespace MTD.Tests
         [Fact]
         public void PausePanelLeadsToSettingsAndAchievements()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var vm = game.ViewManager;
                 var music = vm.HUDView.SoundManager;
@@ -404,7 +396,7 @@ namespace MTD.Tests
         public void FacebookLoginFindsTheCloudSave()
         {
             string dataPath;
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var vm = game.ViewManager;
                 game.Do("call ViewManager ShowFBLogin");
@@ -431,7 +423,7 @@ namespace MTD.Tests
         [Fact]
         public void LinksOpenAndLanguageSwitchShows()
         {
-            using (var game = Played())
+            using (var game = Game.Played())
             {
                 var vm = game.ViewManager;
                 vm.MoreGamePanelView.Show(true);

@@ -11,13 +11,6 @@ namespace MTD.Tests
     public class PanelTests
     {
         /// <summary>A started game past the tutorial, in wave 1 of map 1.</summary>
-        private static Game Started()
-        {
-            var game = new Game();
-            game.Do("call HUDView OnSkipTutorialButtonClick");
-            return game;
-        }
-
         /// <summary>
         /// An NPC comes between waves, as CompleteWave calls him; his panel shows as the battle's
         /// MapView shows it, unless that already happened.
@@ -53,7 +46,7 @@ namespace MTD.Tests
         [Fact]
         public void LoseAndFinishPanelsFollowTheMapType()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 var data = game.User.UserData;
@@ -134,7 +127,7 @@ namespace MTD.Tests
         [Fact]
         public void GachaPullsRevealTheTowersOrOpenTheStore()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 game.Do("call HUDView OnGachaButtonClick");
@@ -173,7 +166,7 @@ namespace MTD.Tests
         [Fact]
         public void SalesmanSellsRejectsAndTimesOut()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 var salesman = game.User.UserSalesman;
@@ -214,7 +207,7 @@ namespace MTD.Tests
         [Fact]
         public void BonusmanGivesHisBonusForAnAd()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 var bonusman = game.User.UserBonusman;
@@ -254,7 +247,7 @@ namespace MTD.Tests
         [Fact]
         public void MasterBonusmanUpgradesASkillForAnAd()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 int Levels() => game.User.UserPlayerSkillList.Where(x => x.PlayerSkillId >= 23).Sum(x => x.Level);
@@ -280,7 +273,7 @@ namespace MTD.Tests
         [Fact]
         public void SelectBuffOrTowerPicksATowerOrAPowerUp()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 var view = vm.SelectBuffOrTowerView;
@@ -312,7 +305,7 @@ namespace MTD.Tests
         [Fact]
         public void UnpaidPurchasesShowTheFailureAlert()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 vm.ToggleShow(vm.StorePanelView);
@@ -331,7 +324,7 @@ namespace MTD.Tests
         [Fact]
         public void PaidPurchasesGrantCurrencyAndBundle()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 Store.PaidPurchases = 2;
@@ -359,7 +352,7 @@ namespace MTD.Tests
         [Fact]
         public void OutOfEnergyRefillSpendsGemsOrOpensTheGemStore()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 game.User.UserData.UserEnergy = 0;
@@ -384,7 +377,7 @@ namespace MTD.Tests
         [Fact]
         public void TowerDetailShowsDescriptionsStarsAndUpgrades()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var vm = game.ViewManager;
                 Assert.Equal("A meteor deals <color=#00ACB6>50</color> damage every <color=#00ACB6>20s</color>.",
@@ -414,7 +407,7 @@ namespace MTD.Tests
         [Fact]
         public void UpdateManagerCountsTheTimersDownWhilePaused()
         {
-            using (var game = Started())
+            using (var game = Game.Played(cheat: false))
             {
                 var data = game.User.UserData;
                 game.ViewManager.PauseGame();

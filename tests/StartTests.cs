@@ -21,9 +21,8 @@ namespace MTD.Tests
         private static Game Relaunch(Action<Game> play, Action<string> beforeStart = null)
         {
             string dataPath;
-            using (var first = new Game(cheat: true))
+            using (var first = Game.Played())
             {
-                first.Do("call HUDView OnSkipTutorialButtonClick");
                 play(first);
                 first.Quit();
                 dataPath = first.DataPath;
