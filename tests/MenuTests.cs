@@ -233,6 +233,7 @@ namespace MTD.Tests
                 panel.SelectMap(6);
                 game.Do("call OutOfEnergyPanelView OnBtnRefillClick");
                 Assert.True(vm.CurrencyStorePanelView.IsShowing());
+                Assert.Contains("mtd.gem.100: $0.99", game.Do("show"));
 
                 // The older panel, kept in the scene: rows, locks and selection without energy.
                 var old = vm.GetComponentInChildren<SelectMapPanelView>(true);

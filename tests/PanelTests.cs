@@ -10,20 +10,12 @@ namespace MTD.Tests
 {
     public class PanelTests
     {
-        /// <summary>A started game past the tutorial, in wave 1 of map 1.</summary>
-        /// <summary>
-        /// An NPC comes between waves, as CompleteWave calls him; his panel shows as the battle's
-        /// MapView shows it, unless that already happened.
-        /// </summary>
-        private static void Come(Game game, System.Action come, BasePanelView panel, System.Action init)
+        /// <summary>An NPC comes between waves, as CompleteWave calls him; the battle's MapView shows his panel.</summary>
+        private static void Come(Game game, System.Action come, BasePanelView panel)
         {
             game.User.UpdateGameAction("WaitForNpc");
             come();
-            if (!panel.IsShowing())
-            {
-                panel.Show(true);
-                init();
-            }
+            Assert.True(panel.IsShowing());
         }
 
         /// <summary>A master challenge wave starts with its selection, an NPC.</summary>
@@ -173,13 +165,13 @@ namespace MTD.Tests
                 game.User.EarnCoin(10000);
                 // His first visit offers the seller bundle, once.
                 System.Action come = () => game.User.UpdateSalesmanAction("Come");
-                Come(game, come, vm.SalesmanBundlePanelView, vm.SalesmanBundlePanelView.Init);
+                Come(game, come, vm.SalesmanBundlePanelView);
                 Assert.Contains("PriceText: $2.99", game.Do("show"));
                 game.Do("call SalesmanBundlePanelView OnRejectButtonClick");
                 Assert.Equal("Cooldown", salesman.ActionType);
                 Assert.False(vm.SalesmanBundlePanelView.IsShowing());
 
-                Come(game, come, vm.SalesmanPanelView, vm.SalesmanPanelView.Init);
+                Come(game, come, vm.SalesmanPanelView);
                 long coin = game.User.UserData.UserCoin;
                 long gemAndOrb = game.User.UserData.UserGem + game.User.UserData.UserOrb;
                 game.Do("call SalesmanPanelView OnBuyButtonClick");
@@ -189,13 +181,13 @@ namespace MTD.Tests
                 game.Run(0.5f);
                 Assert.False(vm.SalesmanPanelView.IsShowing() || vm.EarnPanelView.IsShowing());
 
-                Come(game, come, vm.SalesmanPanelView, vm.SalesmanPanelView.Init);
+                Come(game, come, vm.SalesmanPanelView);
                 game.Do("call SalesmanPanelView OnRejectButtonClick");
                 game.Run(0.5f);
                 Assert.Equal("Cooldown", salesman.ActionType);
                 Assert.False(vm.SalesmanPanelView.IsShowing());
 
-                Come(game, come, vm.SalesmanPanelView, vm.SalesmanPanelView.Init);
+                Come(game, come, vm.SalesmanPanelView);
                 game.Run(29f);
                 Assert.Equal("Come", salesman.ActionType);
                 game.Run(1.5f);
@@ -213,7 +205,7 @@ namespace MTD.Tests
                 var bonusman = game.User.UserBonusman;
                 void ComeWith(string bonusType)
                 {
-                    Come(game, () => game.User.UpdateBonusmanAction("Come"), vm.BonusmanPanelView, () => { });
+                    Come(game, () => game.User.UpdateBonusmanAction("Come"), vm.BonusmanPanelView);
                     bonusman.Bonus = game.User.BonusList.First(x => x.BonusType == bonusType);
                     bonusman.Amount = bonusman.Bonus.BaseAmount;
                     vm.BonusmanPanelView.Init();
@@ -254,7 +246,7 @@ namespace MTD.Tests
                 var view = vm.MasterBonusmanPanelView;
                 game.User.SelectMap(7);
                 int levels = Levels();
-                Come(game, MasterWave(game, 2), view, () => view.Init(game.User.GetWavePowerups(7, 2)));
+                Come(game, MasterWave(game, 2), view);
                 game.Do("call MasterBonusmanPanelView OnBtnWatchVideoClick");
                 game.Run(1f);
                 Assert.Equal(levels + 1, Levels());
@@ -262,7 +254,7 @@ namespace MTD.Tests
                 Assert.Equal("WaveActive", game.User.UserData.ActionType);
 
                 // The ad is gone by the time the player taps.
-                Come(game, MasterWave(game, 2), view, () => view.Init(game.User.GetWavePowerups(7, 2)));
+                Come(game, MasterWave(game, 2), view);
                 ((AdsService)SC.Resolve<IAdsService>()).AdAvailable = false;
                 game.Do("call MasterBonusmanPanelView OnBtnWatchVideoClick");
                 Assert.True(vm.NoAdsPanelView.IsShowing());
@@ -280,7 +272,7 @@ namespace MTD.Tests
                 game.User.AddTowerPiece(game.User.GetUserTowerGroupByTowerId(1), 5);
                 game.User.AddTowerPiece(game.User.GetUserTowerGroupByTowerId(3), 5);
                 game.User.SelectMap(7);
-                Come(game, MasterWave(game, 1), view, () => view.Init(game.User.GetWavePowerups(7, 1)));
+                Come(game, MasterWave(game, 1), view);
                 Assert.Contains("TextTitle: Choose your monster", game.Do("show"));
                 // The card's info opens the tower's details, without an upgrade.
                 game.Do("call SelectBuffOrTowerElementView OnBtnInfoClick");
@@ -292,7 +284,7 @@ namespace MTD.Tests
                 Assert.NotNull(game.User.SelectedMasterChallengeUserTower);
 
                 game.User.EarnMasterCoin(100);
-                Come(game, MasterWave(game, 3), view, () => view.Init(game.User.GetWavePowerups(7, 3)));
+                Come(game, MasterWave(game, 3), view);
                 Assert.Contains("TextTitle: Choose your power-up", game.Do("show"));
                 game.Do("call SelectBuffOrTowerElementView OnBtnConfirmClick");
                 game.Run(0.5f);
@@ -346,31 +338,6 @@ namespace MTD.Tests
                 game.Do("call EarnPanelView OnConfirmButtonClick");
                 Assert.False(vm.EarnPanelView.IsShowing() || vm.CurrencyStorePanelView.IsShowing());
                 Assert.Equal(700, game.User.UserData.UserGem);
-            }
-        }
-
-        [Fact]
-        public void OutOfEnergyRefillSpendsGemsOrOpensTheGemStore()
-        {
-            using (var game = Game.Played(cheat: false))
-            {
-                var vm = game.ViewManager;
-                game.User.UserData.UserEnergy = 0;
-                vm.NewSelectMapPanelView.SelectMap(5);
-                game.Do("call OutOfEnergyPanelView OnBtnRefillClick");
-                Assert.Equal(5, game.User.UserData.UserEnergy);
-                Assert.Equal(30, game.User.UserData.UserGem);
-                Assert.False(vm.OutOfEnergyPanelView.IsShowing());
-
-                game.User.SpendGem(20);
-                game.User.UserData.UserEnergy = 0;
-                vm.NewSelectMapPanelView.SelectMap(5);
-                game.Do("call OutOfEnergyPanelView OnBtnRefillClick");
-                string shown = game.Do("show");
-                Assert.Contains("NeedAmountText: 20", shown);
-                Assert.Contains("mtd.gem.100: $0.99", shown);
-                Assert.DoesNotContain("mtd.orb.100", shown);
-                Assert.Equal(0, game.User.UserData.UserEnergy);
             }
         }
 

@@ -30,6 +30,13 @@ namespace MTD.Tests
             return new Game(dataPath, beforeStart: beforeStart);
         }
 
+        private static void Level(Game game, int playerSkillId, int level)
+        {
+            var skill = game.User.GetUserPlayerSkill(playerSkillId);
+            skill.Level = level;
+            MTD.Models.UserPlayerSkillDao.Save(skill);
+        }
+
         [Fact]
         public void FirstLaunchCreatesTheSaveAndPlaysTheIntro()
         {
@@ -47,20 +54,21 @@ namespace MTD.Tests
         }
 
         [Fact]
-        public void ALaterLaunchShowsWhatsNewAndRefundsSkillsOfAnOldVersion()
+        public void ALaterLaunchShowsWhatsNewAndRefundsSkillsOfAnOldVersionOnce()
         {
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
             try
             {
-                long coins = 0;
+                long coins = 0, gems = 0;
+                string dataPath;
                 using (var game = Relaunch(first =>
                 {
-                    var skill = first.User.GetUserPlayerSkill(7);
-                    skill.Level = 2;
-                    MTD.Models.UserPlayerSkillDao.Save(skill);
+                    Level(first, 7, 2);
+                    Level(first, 5, 1);
                     coins = first.User.UserData.UserCoin;
+                    gems = first.User.UserData.UserGem;
                 }, dir => PlayerPrefs.SetString("last_version", "1.1.0")))
                 {
                     var vm = game.ViewManager;
@@ -72,7 +80,17 @@ namespace MTD.Tests
                     Assert.True(vm.AlertPanelView.IsShowing());
                     Assert.Contains("300", game.Do("show"));
                     Assert.Equal(coins + 300, game.User.UserData.UserCoin);
+                    Assert.Equal(gems + 10, game.User.UserData.UserGem);
                     Assert.Equal(0, game.User.GetUserPlayerSkill(7).Level);
+                    Level(game, 7, 2);
+                    game.Quit();
+                    dataPath = game.DataPath;
+                }
+                // The same version again: no refund.
+                using (var game = new Game(dataPath))
+                {
+                    Assert.False(game.ViewManager.AlertPanelView.IsShowing());
+                    Assert.Equal(2, game.User.GetUserPlayerSkill(7).Level);
                 }
             }
             finally
@@ -103,22 +121,6 @@ namespace MTD.Tests
             {
                 Assert.Equal("WaitForNpc", game.User.UserData.ActionType);
                 Assert.True(game.ViewManager.SelectBuffOrTowerView.IsShowing());
-            }
-        }
-
-        [Fact]
-        public void ProgressIsThereAfterQuitAndLaunch()
-        {
-            using (var game = Relaunch(first =>
-            {
-                first.User.EarnGem(70);
-                first.User.EarnCoin(30);
-                first.User.UserData.CurrentWave = 4;
-            }))
-            {
-                Assert.Equal(game.User.InitialConfig.InitialGem + 70, game.User.UserData.UserGem);
-                Assert.Equal(game.User.InitialConfig.InitialCoin + 30, game.User.UserData.UserCoin);
-                Assert.Equal(4, game.User.UserData.CurrentWave);
             }
         }
 

@@ -459,28 +459,6 @@ namespace MTD.Tests
         }
 
         [Fact]
-        public void AnUpdateFromVersionOneRefundsTheResetSkillsOnce()
-        {
-            using (var game = new Game())
-            {
-                var us = Rules(game);
-                us.GetUserPlayerSkill(7).Level = 2;
-                us.GetUserPlayerSkill(5).Level = 1;
-                long coin = 0, gem = 0;
-                long coins = us.UserData.UserCoin;
-                us.AppUpdateHandle(new[] { 1, 2, 0 }, ref coin, ref gem);
-                Assert.Equal(0, coin + gem);
-                us.AppUpdateHandle(new[] { 1, 1, 3 }, ref coin, ref gem);
-                Assert.Equal(300, coin);
-                Assert.Equal(10, gem);
-                Assert.Equal(coins + 300, us.UserData.UserCoin);
-                Assert.Equal(0, us.GetUserPlayerSkill(7).Level);
-                us.AppUpdateHandle(new[] { 1, 0, 0 }, ref coin, ref gem);
-                Assert.Equal(0, coin + gem);
-            }
-        }
-
-        [Fact]
         public void BundleLogsTellWhichBundlesAreBoughtAndCheatsSilenceTracking()
         {
             using (var game = new Game())

@@ -50,7 +50,8 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
 
-        public static string version { get; } = "1.0.0";
+        /// <summary>The game's version, one after the 1.0.x and 1.1.x saves whose skills are refunded.</summary>
+        public static string version { get; } = "1.2.0";
 
         public static bool isPlaying { get; set; } = true;
 
