@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -50,7 +51,8 @@ namespace MTD.Host
 
         /// <summary>
         /// call Component[#n] Method [args]: the n-th active component of that type (from 1; the
-        /// first by default) gets the method called with the arguments converted to its parameters.
+        /// first by default; an inactive one when none is active) gets the method called with the
+        /// arguments converted to its parameters.
         /// </summary>
         private static string Call(string[] words)
         {
@@ -60,10 +62,12 @@ namespace MTD.Host
             }
             string[] target = words[0].Split('#');
             int index = target.Length > 1 ? int.Parse(target[1]) - 1 : 0;
-            var components = EngineLoop.RootObjects
-                .SelectMany(root => root.GetComponentsInChildren<MonoBehaviour>())
-                .Where(c => c.GetType().Name == target[0])
-                .ToList();
+            var components = Components(target[0], false);
+            if (components.Count == 0)
+            {
+                // As a scene button's onClick, a call can reach a panel that is not active yet.
+                components = Components(target[0], true);
+            }
             if (index >= components.Count)
             {
                 return Fail("no active " + words[0]);
@@ -83,6 +87,14 @@ namespace MTD.Host
             method.Invoke(component, values);
             Frame();
             return string.Empty;
+        }
+
+        private static List<MonoBehaviour> Components(string typeName, bool includeInactive)
+        {
+            return EngineLoop.RootObjects
+                .SelectMany(root => root.GetComponentsInChildren<MonoBehaviour>(includeInactive))
+                .Where(c => c.GetType().Name == typeName)
+                .ToList();
         }
 
         /// <summary>A command that cannot run is an error of the session, as the exit code tells.</summary>

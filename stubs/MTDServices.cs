@@ -43,8 +43,8 @@ namespace MTD.Services
 
     public class SocialService
     {
-        /// <summary>Signed in to the leaderboard service: never, here.</summary>
-        public bool Inited { get; }
+        /// <summary>Signed in to the leaderboard service as one local player, as the Facebook stand-in is.</summary>
+        public bool Inited { get; } = true;
 
         public void ReportLeaderBoardScore(string leaderboardId, long score)
         {

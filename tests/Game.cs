@@ -50,6 +50,23 @@ namespace MTD.Tests
             return Commands.Run(command);
         }
 
+        /// <summary>What the game logs while the action runs.</summary>
+        public static string Logged(Action action)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public void Run(float seconds)
         {
             EngineLoop.Run(seconds, Commands.FrameStep);

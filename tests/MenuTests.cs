@@ -137,6 +137,8 @@ namespace MTD.Tests
                 Assert.Contains("5/5", game.Do("show"));
                 game.Do("call AchievementPanelView OnCollectButtonClick");
                 Assert.Contains("0/5", game.Do("show"));
+                Assert.True(vm.EarnPanelView.IsShowing());
+                Assert.Equal(145, user.UserData.UserGem);
                 Assert.False(vm.HUDView.AchievementNotice.activeSelf);
             }
         }
@@ -290,6 +292,11 @@ namespace MTD.Tests
                 game.Do("call SettingPanelView OnMusicToggleChanged false");
                 Assert.Equal(0f, PlayerPrefs.GetFloat("music_volume", 1f));
                 game.Do("call SettingPanelView OnMusicToggleChanged true");
+                string language = "call SettingPanelView OnLanguageButtonClick EN";
+                game.Do("call SettingPanelView OnSoundToggleChanged false");
+                Assert.DoesNotContain("sound:", Game.Logged(() => game.Do(language)));
+                game.Do("call SettingPanelView OnSoundToggleChanged true");
+                Assert.Contains("sound: button_general", Game.Logged(() => game.Do(language)));
                 game.Do("key Escape");
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Equal(1f, music.MusicVolume);

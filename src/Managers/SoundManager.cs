@@ -3,16 +3,14 @@ using UnityEngine;
 namespace MTD.Managers
 {
     /// <summary>
-    /// Music and sound effects. There is no audio device here, so it keeps what would play:
-    /// CurrentMusic and LastSound.
+    /// Music and sound effects. There is no audio device here: the music that would play is kept
+    /// in CurrentMusic, and what would play is logged.
     /// </summary>
     public class SoundManager
     {
         private float? _musicVolume;
 
         public string CurrentMusic { get; private set; }
-
-        public string LastSound { get; private set; }
 
         public bool IsPaused { get; private set; }
 
@@ -29,9 +27,13 @@ namespace MTD.Managers
             Debug.Log("music: " + musicName);
         }
 
+        /// <summary>No sound plays while the "sound_volume" setting is off or the sounds are paused.</summary>
         public void PlaySound(string soundName)
         {
-            LastSound = soundName;
+            if (!IsPaused && PlayerPrefs.GetFloat("sound_volume", 1f) > 0)
+            {
+                Debug.Log("sound: " + soundName);
+            }
         }
 
         public void PlayButtonGeneral()

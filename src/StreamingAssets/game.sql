@@ -181,9 +181,9 @@ INSERT INTO RankConfig (Mode, Ranking, ScoreMin, RewardPowerStone) VALUES
   ('Hard', 'B', 4000, 20),
   ('Hard', 'C', 1, 10);
 
-INSERT INTO Achievement (AchievementId, AchievementType, Amount) VALUES
-  (1, 'CompleteWave', 5),
-  (2, 'WatchVideo', 3);
+INSERT INTO Achievement (AchievementId, AchievementType, Amount, RewardCurrencyType, RewardAmount) VALUES
+  (1, 'CompleteWave', 5, 'Gem', 5),
+  (2, 'WatchVideo', 3, 'Orb', 10);
 
 INSERT INTO Bonus (BonusId, BonusType, BaseAmount, Factor, Weight, WaveCount, EventOnly) VALUES
   (1, 'Coin', 100, 0.1, 3, 0, 0),
@@ -441,13 +441,13 @@ INSERT INTO TowerText (TowerTextType, TowerId, TextEN) VALUES
   ('TowerSkillName', 3, 'Frost Mage Skill'),
   ('TowerSkillDescription', 3, 'Skill deals [SKILL_PERCENTAGE]% for [DURATION]s every [TIME]s.'),
   ('Name', 4, 'Drummer'),
-  ('TowerAttackDescription', 4, 'Deals [ATTACK] damage every [TIME]s.'),
+  ('TowerAttackDescription', 4, 'Does not attack: it drums for the towers beside it.'),
   ('TowerSkillName', 4, 'Drummer Skill'),
-  ('TowerSkillDescription', 4, 'Skill deals [SKILL_PERCENTAGE]% for [DURATION]s every [TIME]s.'),
+  ('TowerSkillDescription', 4, 'Buff [SKILL_PERCENTAGE]: speeds up the towers beside it.'),
   ('Name', 5, 'Banner Knight'),
   ('TowerAttackDescription', 5, 'Deals [ATTACK] damage every [TIME]s.'),
   ('TowerSkillName', 5, 'Banner Knight Skill'),
-  ('TowerSkillDescription', 5, 'Skill deals [SKILL_PERCENTAGE]% for [DURATION]s every [TIME]s.'),
+  ('TowerSkillDescription', 5, 'Buff [SKILL_PERCENTAGE]: raises the attack of the towers beside it.'),
   ('Name', 6, 'Thunder Giant'),
   ('TowerAttackDescription', 6, 'Deals [ATTACK] damage every [TIME]s.'),
   ('TowerSkillName', 6, 'Thunder Giant Skill'),
@@ -473,3 +473,4 @@ UPDATE UIText SET TextZHTW = COALESCE(TextZHTW, TextEN), TextZHCN = COALESCE(Tex
 UPDATE OtherText SET TextZHTW = COALESCE(TextZHTW, TextEN), TextZHCN = COALESCE(TextZHCN, TextEN), TextFR = COALESCE(TextFR, TextEN), TextPTBR = COALESCE(TextPTBR, TextEN), TextJP = COALESCE(TextJP, TextEN), TextKR = COALESCE(TextKR, TextEN), TextThai = COALESCE(TextThai, TextEN), TextGerman = COALESCE(TextGerman, TextEN), TextSpanish = COALESCE(TextSpanish, TextEN);
 UPDATE TowerText SET TextZHTW = COALESCE(TextZHTW, TextEN), TextZHCN = COALESCE(TextZHCN, TextEN), TextFR = COALESCE(TextFR, TextEN), TextPTBR = COALESCE(TextPTBR, TextEN), TextJP = COALESCE(TextJP, TextEN), TextKR = COALESCE(TextKR, TextEN), TextThai = COALESCE(TextThai, TextEN), TextGerman = COALESCE(TextGerman, TextEN), TextSpanish = COALESCE(TextSpanish, TextEN);
 UPDATE EnemyText SET TextZHTW = COALESCE(TextZHTW, TextEN), TextZHCN = COALESCE(TextZHCN, TextEN), TextFR = COALESCE(TextFR, TextEN), TextPTBR = COALESCE(TextPTBR, TextEN), TextJP = COALESCE(TextJP, TextEN), TextKR = COALESCE(TextKR, TextEN), TextThai = COALESCE(TextThai, TextEN), TextGerman = COALESCE(TextGerman, TextEN), TextSpanish = COALESCE(TextSpanish, TextEN);
+UPDATE ScheduleNotification SET TextZHTW = COALESCE(TextZHTW, TextEN), TextZHCN = COALESCE(TextZHCN, TextEN);

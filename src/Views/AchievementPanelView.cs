@@ -6,7 +6,7 @@ namespace MTD.Views
 {
     /// <summary>
     /// Each achievement's progress toward its target, one line each, and one button that collects
-    /// every achievement that has reached it. The game pauses while it shows.
+    /// an achievement that has reached it. The game pauses while it shows.
     /// </summary>
     public class AchievementPanelView : BasePausePanelView
     {
@@ -21,15 +21,17 @@ namespace MTD.Views
         }
 
         /// <summary>
-        /// Collecting restarts the achievement's progress and clears the HUD's notice once none is
-        /// left to collect.
+        /// One achievement a tap: its reward is paid and shown as the other rewards are, its
+        /// progress restarts, and the HUD's notice clears once none is left to collect.
         /// </summary>
         public void OnCollectButtonClick()
         {
             SoundManager.PlayButtonGeneral();
-            foreach (UserAchievement userAchievement in UserService.UserAchievementList.Where(UserService.CanCollectUserAchievementReward))
+            foreach (UserAchievement userAchievement in UserService.UserAchievementList.Where(UserService.CanCollectUserAchievementReward).Take(1))
             {
                 UserService.CollectUserAchievementReward(userAchievement);
+                ViewManager.EarnPanelView.Show(true);
+                ViewManager.EarnPanelView.Init(userAchievement.Achievement.RewardCurrencyType, userAchievement.Achievement.RewardAmount, false, null);
             }
             Init();
         }

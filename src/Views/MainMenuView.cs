@@ -111,12 +111,13 @@ namespace MTD.Views
         }
 
         /// <summary>
-        /// Leaving tower setup starts the wave. The HUD mode is set first, because starting the
-        /// wave can put an Element map straight back into edit mode.
+        /// Leaving tower setup, or the edit mode opened from it (a tower from the gacha), starts the
+        /// wave. The HUD mode is set first, because starting the wave can put an Element map
+        /// straight back into edit mode.
         /// </summary>
         public void OnCloseEditButtonClick()
         {
-            bool towerSetup = CurrentMenuType == "TowerSetup";
+            bool towerSetup = CurrentMenuType == "TowerSetup" || UserService.UserData.ActionType == "TowerSetup";
             SoundManager.PlayButtonGeneral();
             SetMenuType(HUDMenuType);
             if (towerSetup)
