@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using MTD.Services;
 using Xunit;
@@ -11,9 +12,9 @@ namespace MTD.Tests
     /// </summary>
     public class BattleTests
     {
-        private static Game Start(int towerCount = 1, int mapId = 1, int wave = 1)
+        private static Game Start(int towerCount = 1, int mapId = 1, int wave = 1, Action<string> beforeStart = null)
         {
-            var game = new Game(cheat: true);
+            var game = new Game(cheat: true, beforeStart: beforeStart);
             if (mapId != 1)
             {
                 game.User.SelectMap(mapId);
@@ -126,6 +127,33 @@ namespace MTD.Tests
                 Assert.Equal(0, game.User.UserData.TempMasterCoinForWave);
                 Assert.Equal(1, game.User.GetUserWave(7, 1).HeroEnemyCollectCount);
                 Assert.True(game.ViewManager.MasterBonusmanPanelView.IsShowing());
+            }
+        }
+
+        [Fact]
+        public void ForcedKnomeComesOnlyWhileAnEventRunsAndIsCaught()
+        {
+            // The cheat forces the knome into the next wave, wave 2; without an event none comes.
+            using (var game = Start())
+            {
+                game.Do("call HUDView OnForceKnomesButtonClick");
+                RunUntil(game, () => game.User.UserData.CurrentWave == 3, 40f);
+                Assert.Equal(0, game.User.GetUserEvent(1).KnomesCaught);
+            }
+
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            string eventText = "EventId=1\nTowerId=7\nStartTime=" + (now - 60) + "\nEndTime=" + (now + 3600);
+            using (var game = Start(beforeStart: path => File.WriteAllText(Path.Combine(path, "event.txt"), eventText)))
+            {
+                game.Do("call HUDView OnForceKnomesButtonClick");
+                RunUntil(game, () => game.User.GetUserEvent(1).KnomesCaught == 1, 40f);
+                Assert.Equal(3, game.User.GetUserEvent(1).UltraStoneEarn);
+                Assert.False(game.User.CheatForceKnomes);
+
+                // The event panel opens after its how-to on first use.
+                game.Do("call HUDView OnBtnEventClick");
+                game.Do("call SpEventHowPanelView OnCloseButtonClick");
+                Assert.Contains("KnomesCaughtText: 1", game.Do("show"));
             }
         }
     }

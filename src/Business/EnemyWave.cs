@@ -22,5 +22,8 @@ namespace MTD.Business
         public float GemDropChance { get; set; }
         public float EvoGemDropChance { get; set; }
         public int PowerStoneDrop { get; set; }
+
+        /// <summary>Ultra stones of the running event that the enemy brings when caught.</summary>
+        public int UltraStoneDrop { get; set; }
     }
 }

@@ -38,6 +38,7 @@ namespace MTD.Services
         UserEnemy GetUserEnemy(int enemyId);
         void UnlockUserEnemy(UserEnemy userEnemy);
         bool IsTargetEnemySkill(string enemySkillType);
+        UltraEnemyRate GetUltraEnemyRate(int rateType, int mapId = 0);
         UserEvent GetUserEvent(int eventId);
         UserEvent GetCanSummonEventTower();
         void UpdateUltraStoneAndCaught(int eventId, int stone, int caught);
@@ -87,6 +88,7 @@ namespace MTD.Services
         void SelectMap(int mapId);
         void SetSelectedMasterChallengeUserTower(UserTowerGroup utg);
         void ToggleCheatWaveIncrement();
+        void ToggleForceKnomesNextWave();
         List<UserPlayerSkill> UserPlayerSkillList { get; }
         UserPlayerSkill GetUserPlayerSkill(int playerSkillId);
         void UpgradeUserPlayerSkill(UserPlayerSkill userPlayerSkill, bool spend = true);
@@ -137,6 +139,7 @@ namespace MTD.Services
         void AppUpdateHandle(IList<int> previousVersion, ref long refundCoin, ref long refundGem);
         UserTowerGroup SelectedMasterChallengeUserTower { get; }
         int CheatWaveIncrement { get; }
+        bool CheatForceKnomes { get; }
         Dictionary<int, UserStoreProductBundle> UserStoreProductBundleDict { get; }
         void SpendOrb(long amount);
         void FinishTutorial(string tutorialName);

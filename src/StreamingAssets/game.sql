@@ -40,7 +40,8 @@ INSERT INTO Enemy (EnemyId, EnemyType, "Order", Speed, Attack, AttackSpeed) VALU
   (3, 'Normal', 3, 30.0, 12, 0.5),
   (4, 'Normal', 4, 35.0, 6, 1.0),
   (5, 'Boss', 5, 25.0, 20, 0.5),
-  (6, 'Normal', 6, 50.0, 3, 1.0);
+  (6, 'Normal', 6, 50.0, 3, 1.0),
+  (7, 'Knome', 7, 50.0, 2, 1.0);
 
 -- Enemy 3 breaks rocks; enemies 4 and 5 aim their skills at towers.
 INSERT INTO EnemySkill (EnemyId, EnemySkillType, Amount, Duration, Cooldown) VALUES
@@ -114,6 +115,10 @@ INSERT INTO EnemyWave (MapId, Wave, EnemyId, EnemyType, Count, Health, SummonerI
   (8, 2, 3, 'Hero', 1, 160, 0, 10, 0, 0, 0, 0.5, 0),
   (8, 3, 1, 'Normal', 4, 90, 0, 3, 0, 0, 0, 0.2, 0),
   (8, 3, 3, 'Hero', 1, 240, 0, 10, 0, 0, 0, 0.5, 0);
+
+-- The event's knome, on any map and wave while an event runs; caught, it brings the event's ultra stones.
+INSERT INTO EnemyWave (MapId, Wave, EnemyId, EnemyType, Count, Health, SummonerId, CoinDropAmount, OrbDropChance, OrbDropAmount, GemDropChance, EvoGemDropChance, PowerStoneDrop, UltraStoneDrop) VALUES
+  (0, 0, 7, 'Knome', 1, 30, 0, 0, 0, 0, 0, 0, 0, 3);
 
 INSERT INTO WaveConfig (MapId, Wave, SalesmanAppear, FirstClearEarnOrb) VALUES
   (1, 1, 0, 5),
@@ -201,6 +206,7 @@ INSERT INTO SalesmanOffer (SalesmanOfferId, OfferType, Weight, EventOnly, MinCoi
 INSERT INTO Event (EventId, TowerId) VALUES
   (1, 7);
 
+-- RateType is the EventId: the chance that the event's knome joins a wave of the map.
 INSERT INTO UltraEnemyRate (RateType, MapId, Rate) VALUES
   (1, 1, 0.05),
   (1, 3, 0.1);
@@ -464,6 +470,9 @@ INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN) VALUES
   ('Name', 4, 'Ice Witch'),
   ('Name', 5, 'Dragon'),
   ('Name', 6, 'Whelp');
+
+INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN, TextFR) VALUES
+  ('Name', 7, 'Knome', 'Gnome');
 
 INSERT INTO ScheduleNotification (TextEN, TextZHTW, TextZHCN) VALUES
   ('Your towers miss you!', NULL, NULL);

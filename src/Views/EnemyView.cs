@@ -102,7 +102,8 @@ namespace MTD.Views
 
         /// <summary>
         /// In a master challenge the evolution gems wait in the wave's loot until the wave is
-        /// completed, like the coins that EnemyEarnCoin keeps there.
+        /// completed, like the coins that EnemyEarnCoin keeps there. A knome is caught for the
+        /// event, with its ultra stones.
         /// </summary>
         private void Die()
         {
@@ -127,6 +128,10 @@ namespace MTD.Views
             else if (EnemyWave.EnemyType == "Special")
             {
                 UserService.UpdateSpecialEnemyCollectCount(EnemyWave);
+            }
+            else if (EnemyWave.EnemyType == "Knome")
+            {
+                UserService.UpdateUltraStoneAndCaught(ServerEventService.EventId, EnemyWave.UltraStoneDrop, 1);
             }
 
             ViewManager.MapView.EnemyViewList.Remove(this);

@@ -925,6 +925,11 @@ namespace MTD.Views
             WaveProgressText.text = "+" + UserService.CheatWaveIncrement + " wave";
         }
 
+        public void OnForceKnomesButtonClick()
+        {
+            UserService.ToggleForceKnomesNextWave();
+        }
+
         public void OnCompleteWaveButtonClick()
         {
             // Enemies are cleared before CompleteWave, and then the standby enemies are set up for

@@ -85,8 +85,8 @@ namespace MTD.Views
         #region Wave
         /// <summary>
         /// Queues every enemy of the current wave: the Normal rows, then Hero, then Special, each
-        /// row Count times. Summons come with their summoner. WaveActive set again while the wave
-        /// runs (the tutorial skip) sends nothing more.
+        /// row Count times, then the event's knome when it comes. Summons come with their summoner.
+        /// WaveActive set again while the wave runs (the tutorial skip) sends nothing more.
         /// </summary>
         public void StartWave()
         {
@@ -101,6 +101,10 @@ namespace MTD.Views
                 {
                     _spawnQueue.Enqueue(enemyWave);
                 }
+            }
+            if (IsKnomeComing())
+            {
+                _spawnQueue.Enqueue(UserService.GetEnemyWaveList("Knome")[0]);
             }
             _spawnTime = 0f;
             _isWaveRunning = true;
@@ -139,6 +143,25 @@ namespace MTD.Views
                 UserService.CompleteWave();
                 InitUpdateStandbyEnemyView();
             }
+        }
+
+        /// <summary>
+        /// Only while an event runs: always once the cheat forced it (the flag then goes off),
+        /// else with the event's chance on the current map.
+        /// </summary>
+        private bool IsKnomeComing()
+        {
+            if (!ServerEventService.EventOn || ServerEventService.IsEventWaitingStart())
+            {
+                return false;
+            }
+            if (UserService.CheatForceKnomes)
+            {
+                UserService.ToggleForceKnomesNextWave();
+                return true;
+            }
+            UltraEnemyRate ultraEnemyRate = UserService.GetUltraEnemyRate(ServerEventService.EventId);
+            return ultraEnemyRate != null && Random.value < ultraEnemyRate.Rate;
         }
 
         private void SpawnEnemy(EnemyWave enemyWave)
