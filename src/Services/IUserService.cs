@@ -37,6 +37,10 @@ namespace MTD.Services
         Enemy GetEnemy(int enemyId);
         UserEnemy GetUserEnemy(int enemyId);
         void UnlockUserEnemy(UserEnemy userEnemy);
+        System.Collections.ObjectModel.ObservableDictionary<int, UserEnemy> UserEnemyDict { get; }
+        UserEnemy GetPrevEnemy(UserEnemy userEnemy);
+        UserEnemy GetNextEnemy(UserEnemy userEnemy);
+        void ReadUserEnemy(UserEnemy userEnemy);
         bool IsTargetEnemySkill(string enemySkillType);
         UserEvent GetUserEvent(int eventId);
         UserEvent GetCanSummonEventTower();
@@ -120,6 +124,12 @@ namespace MTD.Services
         UserTowerGroup GetUserTowerGroupByTowerId(int towerId);
         UserTower GetUserTower(int towerId);
         void UpgradeTower(UserTower userTower);
+        UserTowerGroup GetPrevUserTowerGroup(UserTowerGroup utg);
+        UserTowerGroup GetNextUserTowerGroup(UserTowerGroup utg);
+        void UpgradeTowerMaster(UserTower userTower);
+        bool TowerMasterHaveNextLevel(UserTowerGroup utg);
+        void ReadTower(UserTowerGroup utg);
+        bool EvolutionTowerGroup(UserTowerGroup utg);
         bool CanAssignUserTower();
         void AssignTower(UserTowerGroup userTowerGroup, UserTowerSlot userTowerSlot);
         void RemoveTower(UserTowerSlot userTowerSlot);

@@ -457,6 +457,24 @@ INSERT INTO TowerText (TowerTextType, TowerId, TextEN) VALUES
   ('TowerSkillName', 7, 'Ultra Knight Skill'),
   ('TowerSkillDescription', 7, 'Skill deals [SKILL_PERCENTAGE]% for [DURATION]s every [TIME]s.');
 
+-- The skills menu and the collections.
+INSERT INTO UIText (UITextName, TextEN, TextFR) VALUES
+  ('PlayerSkillRowText', '{0}, Lv. {1}: {2}', '{0}, niv. {1} : {2}'),
+  ('SkillLockedText', 'unlocks at wave {0}', 'débloquée à la vague {0}'),
+  ('MaxLevelText', 'max level', 'niveau max'),
+  ('CoinCostText', '{0} coins', '{0} pièces'),
+  ('GemCostText', '{0} gems', '{0} gemmes'),
+  ('TowerRowText', '{0}, {1}★', '{0}, {1}★'),
+  ('NewText', 'New!', 'Nouveau !');
+
+INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN, TextFR) VALUES
+  ('Description', 1, 'A slow blob that keeps on coming.', 'Une boule lente qui avance sans relâche.'),
+  ('Description', 2, 'Fast, but weak.', 'Rapide, mais fragile.'),
+  ('Description', 3, 'Its fists break the rocks on the path.', 'Ses poings brisent les rochers du chemin.'),
+  ('Description', 4, 'Freezes the towers she aims at.', 'Gèle les tours qu''elle vise.'),
+  ('Description', 5, 'Stuns towers, and its whelps come with it.', 'Étourdit les tours, et ses dragonnets l''accompagnent.'),
+  ('Description', 6, 'A young dragon called by the Dragon.', 'Un jeune dragon appelé par le Dragon.');
+
 INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN) VALUES
   ('Name', 1, 'Slime'),
   ('Name', 2, 'Bat'),

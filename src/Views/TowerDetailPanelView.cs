@@ -6,8 +6,10 @@ using UnityEngine.UI;
 namespace MTD.Views
 {
     /// <summary>
-    /// A tower's name, picture, gacha stars, attack and skill. The upgrade button shows only where
-    /// the caller offers an upgrade.
+    /// A tower's name, picture, gacha stars, attack and skill. The upgrade buttons and the steps to
+    /// the other owned towers show only where the caller offers an upgrade (the tower collection);
+    /// the master upgrade shows while there is a next master level. A tower shown here is new no
+    /// more, and its collection row shows what it has become.
     /// </summary>
     public class TowerDetailPanelView : BasePanelView
     {
@@ -18,6 +20,10 @@ namespace MTD.Views
         public Text SkillDescriptionText;
         public List<Image> ImageStarList;
         public GameObject UpgradeButton;
+        public GameObject MasterUpgradeButton;
+        public GameObject EvolveButton;
+        public GameObject NextButton;
+        public GameObject PrevButton;
 
         private UserTowerGroup _userTowerGroup;
 
@@ -32,6 +38,12 @@ namespace MTD.Views
             SkillDescriptionText.text = ViewManager.GetTowerSkillDescription(userTower);
             ViewManager.UpdateGachaLevelStarList(userTower.GachaLevel, ImageStarList);
             UpgradeButton.SetActive(canUpgrade);
+            MasterUpgradeButton.SetActive(canUpgrade && UserService.TowerMasterHaveNextLevel(userTowerGroup));
+            EvolveButton.SetActive(canUpgrade);
+            NextButton.SetActive(canUpgrade);
+            PrevButton.SetActive(canUpgrade);
+            UserService.ReadTower(userTowerGroup);
+            ViewManager.TowerCollectionPanelView.UpdateRows();
         }
 
         /// <summary>The texts are written again, so the new attack shows at once.</summary>
@@ -40,6 +52,40 @@ namespace MTD.Views
             SoundManager.PlayButtonGeneral();
             UserService.UpgradeTower(_userTowerGroup.CurrentUserTower);
             Init(_userTowerGroup, true);
+        }
+
+        public void OnMasterUpgradeButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            UserService.UpgradeTowerMaster(_userTowerGroup.CurrentUserTower);
+            Init(_userTowerGroup, true);
+        }
+
+        /// <summary>
+        /// EvolutionTowerGroup refuses without the evolution stones or a next evolution; the evolved
+        /// tower shows here and in the overlay.
+        /// </summary>
+        public void OnEvolveButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            if (UserService.EvolutionTowerGroup(_userTowerGroup))
+            {
+                Init(_userTowerGroup, true);
+                ViewManager.EvolveTowerOverlayView.Show(true);
+                ViewManager.EvolveTowerOverlayView.Init(_userTowerGroup);
+            }
+        }
+
+        public void OnNextButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            Init(UserService.GetNextUserTowerGroup(_userTowerGroup), true);
+        }
+
+        public void OnPrevButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+            Init(UserService.GetPrevUserTowerGroup(_userTowerGroup), true);
         }
     }
 }
