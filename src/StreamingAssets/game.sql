@@ -236,12 +236,13 @@ INSERT INTO TowerUpgrade (GrowthType, Level, UpgradeCurrencyType, UpgradeCurrenc
   ('Buff', 2, 'Coin', 300, 60, 10, 1.0, 0.05, 0.2),
   ('Buff', 3, 'Coin', 450, 90, 15, 1.0, 0.05, 0.3);
 
+-- The buffs of towers 4 and 5 hold while the tower stands; a skill speed of 0 would read as missing data.
 INSERT INTO TowerSkill (TowerId, TowerSkillType, AttackMultiplier, Amount, Duration, Speed) VALUES
   (1, 'Burn', 0.5, 0.1, 2.0, 0.2),
   (2, 'Burn', 0.8, 0.15, 3.0, 0.25),
   (3, 'Slow', 1.5, 0.3, 2.0, 0.2),
-  (4, 'AdjacentSpeedBuff', 0, 0.1, 0, 0),
-  (5, 'AdjacentAttackBuff', 0.2, 0, 0, 0),
+  (4, 'AdjacentSpeedBuff', 0, 0.1, 0, 1.0),
+  (5, 'AdjacentAttackBuff', 0.2, 0, 0, 1.0),
   (6, 'ChainLightning', 2.0, 0, 0, 0.1),
   (7, 'Burn', 1.0, 0.2, 3.0, 0.3);
 
@@ -479,7 +480,9 @@ INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN, TextFR) VALUES
   ('Description', 3, 'Its fists break the rocks on the path.', 'Ses poings brisent les rochers du chemin.'),
   ('Description', 4, 'Freezes the towers she aims at.', 'Gèle les tours qu''elle vise.'),
   ('Description', 5, 'Stuns towers, and its whelps come with it.', 'Étourdit les tours, et ses dragonnets l''accompagnent.'),
-  ('Description', 6, 'A young dragon called by the Dragon.', 'Un jeune dragon appelé par le Dragon.');
+  ('Description', 6, 'A young dragon called by the Dragon.', 'Un jeune dragon appelé par le Dragon.'),
+  ('Name', 7, 'Knome', 'Gnome'),
+  ('Description', 7, 'Comes only during an event: catch it for the event''s stones.', 'Ne vient que pendant un événement : attrapez-le pour les pierres de l''événement.');
 
 INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN) VALUES
   ('Name', 1, 'Slime'),
@@ -488,9 +491,6 @@ INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN) VALUES
   ('Name', 4, 'Ice Witch'),
   ('Name', 5, 'Dragon'),
   ('Name', 6, 'Whelp');
-
-INSERT INTO EnemyText (EnemyTextType, EnemyId, TextEN, TextFR) VALUES
-  ('Name', 7, 'Knome', 'Gnome');
 
 INSERT INTO ScheduleNotification (TextEN, TextZHTW, TextZHCN) VALUES
   ('Your towers miss you!', NULL, NULL);
