@@ -56,46 +56,38 @@ namespace MTD.Tests
         [Fact]
         public void ALaterLaunchShowsWhatsNewAndRefundsSkillsOfAnOldVersionOnce()
         {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
+            long coins = 0, gems = 0;
+            Game relaunched = null;
+            string log = Game.Logged(() => relaunched = Relaunch(first =>
             {
-                long coins = 0, gems = 0;
-                string dataPath;
-                using (var game = Relaunch(first =>
-                {
-                    Level(first, 7, 2);
-                    Level(first, 5, 1);
-                    coins = first.User.UserData.UserCoin;
-                    gems = first.User.UserData.UserGem;
-                }, dir => PlayerPrefs.SetString("last_version", "1.1.0")))
-                {
-                    var vm = game.ViewManager;
-                    Assert.True(vm.IntroPanelView == null);
-                    Assert.NotNull(vm.MapView.PlayerView);
-                    Assert.Equal("background_music", SC.Resolve<SoundManager>().CurrentMusic);
-                    Assert.True(vm.WhatsNewPanelView.IsShowing());
-                    Assert.Contains("save facebook in start game success", output.ToString());
-                    Assert.True(vm.AlertPanelView.IsShowing());
-                    Assert.Contains("300", game.Do("show"));
-                    Assert.Equal(coins + 300, game.User.UserData.UserCoin);
-                    Assert.Equal(gems + 10, game.User.UserData.UserGem);
-                    Assert.Equal(0, game.User.GetUserPlayerSkill(7).Level);
-                    Level(game, 7, 2);
-                    game.Quit();
-                    dataPath = game.DataPath;
-                }
-                // The same version again: no refund.
-                using (var game = new Game(dataPath))
-                {
-                    Assert.False(game.ViewManager.AlertPanelView.IsShowing());
-                    Assert.Equal(2, game.User.GetUserPlayerSkill(7).Level);
-                }
+                Level(first, 7, 2);
+                Level(first, 5, 1);
+                coins = first.User.UserData.UserCoin;
+                gems = first.User.UserData.UserGem;
+            }, dir => PlayerPrefs.SetString("last_version", "1.1.0")));
+            string dataPath;
+            using (var game = relaunched)
+            {
+                var vm = game.ViewManager;
+                Assert.True(vm.IntroPanelView == null);
+                Assert.NotNull(vm.MapView.PlayerView);
+                Assert.Equal("background_music", SC.Resolve<SoundManager>().CurrentMusic);
+                Assert.True(vm.WhatsNewPanelView.IsShowing());
+                Assert.Contains("save facebook in start game success", log);
+                Assert.True(vm.AlertPanelView.IsShowing());
+                Assert.Contains("300", game.Do("show"));
+                Assert.Equal(coins + 300, game.User.UserData.UserCoin);
+                Assert.Equal(gems + 10, game.User.UserData.UserGem);
+                Assert.Equal(0, game.User.GetUserPlayerSkill(7).Level);
+                Level(game, 7, 2);
+                game.Quit();
+                dataPath = game.DataPath;
             }
-            finally
+            // The same version again: no refund.
+            using (var game = new Game(dataPath))
             {
-                Console.SetOut(console);
+                Assert.False(game.ViewManager.AlertPanelView.IsShowing());
+                Assert.Equal(2, game.User.GetUserPlayerSkill(7).Level);
             }
         }
 
