@@ -84,7 +84,7 @@ public class EnemySkillEffect : MonoBehaviour {
     // Update is called once per frame
     public void Update()
     {
-        if (_target != null)
+        if (_target != null && !Curved)
         {
             _targetPosition = _target.position;
         }

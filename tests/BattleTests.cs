@@ -128,6 +128,21 @@ namespace MTD.Tests
                 Assert.Equal(1, game.User.GetUserWave(7, 1).HeroEnemyCollectCount);
                 Assert.True(game.ViewManager.MasterBonusmanPanelView.IsShowing());
             }
+
+            // A wave that has no powerups entry banks its coins as well.
+            using (var game = Start(mapId: 7, beforeStart: dir => WithoutWavePowerups(7, 1)))
+            {
+                RunUntil(game, () => game.User.UserData.CurrentWave == 2, 25f);
+                Assert.Equal(22, game.User.UserData.UserMasterCoin);
+            }
+        }
+
+        private static void WithoutWavePowerups(int mapId, int wave)
+        {
+            var database = new MTDSQLiteDatabaseService();
+            database.Open();
+            database.Connection.Execute("DELETE FROM WavePowerups WHERE MapId = ? AND Wave = ?", mapId, wave);
+            database.Close();
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Linq;
+using MTD.Models;
 using Xunit;
 
 namespace MTD.Tests
@@ -40,9 +42,13 @@ namespace MTD.Tests
 
                 game.Do("call TowerCollectionPanelView OnTowerButtonClick 1");
                 game.Do("call TowerDetailPanelView OnUpgradeButtonClick");
+                // The saves made when the game goes to the background hold the bought master level.
+                game.Do("call GameController OnApplicationPause true");
                 game.Do("call TowerDetailPanelView OnMasterUpgradeButtonClick");
                 Assert.Equal(2, utg.Level);
                 Assert.Equal(2, utg.CurrentUserTower.MasterLevel);
+                game.Do("call GameController OnApplicationPause true");
+                Assert.Equal(2, UserTowerDao.GetAll().First(x => x.TowerId == 1).MasterLevel);
                 game.Do("call TowerDetailPanelView OnNextButtonClick");
                 string shown = game.Do("show");
                 Assert.Contains("1: Archer, 1★\n", shown);

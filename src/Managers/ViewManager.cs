@@ -190,10 +190,10 @@ namespace MTD.Managers {
             TowerListView.gameObject.SetActive( true );
         }
         Rect GetSafeArea() {
-            float x = 0f;
-            float y = 0f;
-            float width = Screen.width;
-            float height = Screen.height;
+            float x = Screen.safeArea.x;
+            float y = Screen.safeArea.y;
+            float width = Screen.safeArea.width;
+            float height = Screen.safeArea.height;
 
             Rect safeArea = new Rect( x, y, width, height );
 

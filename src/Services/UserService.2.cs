@@ -351,8 +351,8 @@ namespace MTD.Services
         {
             UserStats.ShareFBCount += count;
             MTD.Models.UserStatsDao.Save(UserStats);
-            // UserStats is saved here, but LastFBShare is only set in memory.
             UserData.LastFBShare = System.DateTime.Now;
+            MTD.Models.UserDataDao.Save(UserData);
         }
        
         public void InitUserData()

@@ -865,7 +865,7 @@ namespace MTD.Services
             float rWeight = rand * sumWeight;
             foreach (var bonus in bonusList)
             {
-              if (rWeight <= bonus.Weight)
+              if (rWeight <= bonus.Weight || bonus == bonusList.Last())
               {
                 UserBonusman.Bonus = bonus;
                 UserBonusman.AdsWatched = false;

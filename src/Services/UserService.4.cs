@@ -397,7 +397,7 @@ namespace MTD.Services
                 }
 
                 // bonus man
-                if (!isSalesmanComing && (UserData.NextBonusmanWave == UserData.CurrentWave && AdsService.HasAds(MTDApplicationDetails.CurrentDetails.DefaultAdZoneKey) ||
+                if (!isSalesmanComing && (UserData.NextBonusmanWave == UserData.CurrentWave && AdsService != null && AdsService.HasAds(MTDApplicationDetails.CurrentDetails.DefaultAdZoneKey) ||
                     CheatForceBonusman))
                 {
                     // Reached when the scheduled bonus wave is now and an ad is available, or when
@@ -533,7 +533,10 @@ namespace MTD.Services
                 WavePowerups wavePowerups = GetWavePowerups(UserData.CurrentMapId, UserData.CurrentWave);
                 // Example: wave reward 5 plus wave loot 3 earns 8 stones. The loot also adds to
                 // EvoGemLoot for the end-of-map bonus.
-                evoGemStoneReward += wavePowerups.WaveReward;
+                if (wavePowerups != null)
+                {
+                    evoGemStoneReward += wavePowerups.WaveReward;
+                }
                 evoGemStoneReward += UserData.TempEvoGemLootForWave;
 
                 UserData.EvoGemLoot += UserData.TempEvoGemLootForWave;

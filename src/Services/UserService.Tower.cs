@@ -258,6 +258,7 @@ namespace MTD.Services {
             SpendCurrency(currencyType, cost);
             UpdateTowerMasterUpgradeInfo(userTower, userTower.MasterLevel + 1);
             userTower.MasterLevel += 1;
+            UserTowerDao.Save(userTower);
         }
 
         /// <summary>

@@ -53,7 +53,10 @@ namespace MTD.Views
             adsService.PlayAd(MTDApplicationDetails.CurrentDetails.DefaultAdZoneKey, played =>
             {
                 SoundManager.Resume();
-                EarnBonus();
+                if (played)
+                {
+                    EarnBonus();
+                }
             });
         }
 

@@ -188,7 +188,15 @@ namespace MTD.Views
                 SoundManager.Pause();
                 AdsService.PlayAd(MTDApplicationDetails.CurrentDetails.DefaultAdZoneKey, (bool played) =>
                 {
-                    _finishIndex++;
+                    // An ad that did not play grants nothing; the offer stays for another try.
+                    if (played)
+                    {
+                        _finishIndex++;
+                    }
+                    else
+                    {
+                        WatchingAds = false;
+                    }
                     SoundManager.Resume();
                     HandleAdsWatched();
                 });

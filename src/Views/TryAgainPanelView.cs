@@ -45,8 +45,11 @@ namespace MTD.Views
                 SC.Resolve<IAdsService>().PlayAd(MTDApplicationDetails.CurrentDetails.DefaultAdZoneKey, played =>
                 {
                     SoundManager.Resume();
-                    UserService.RefreshFreeRetryCooldown();
-                    ViewManager.LoseWavePanelView.Retry(wave, true);
+                    if (played)
+                    {
+                        UserService.RefreshFreeRetryCooldown();
+                        ViewManager.LoseWavePanelView.Retry(wave, true);
+                    }
                 });
             }
             else if (UserService.CanSpendGem(_retryConfig.GemCost))

@@ -11,6 +11,8 @@ namespace UnityEngine
     {
         public static int width { get; } = 640;
         public static int height { get; } = 1136;
+        /// <summary>This screen has no notch: the safe area is all of it.</summary>
+        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
 
     public enum Space { World }
