@@ -856,7 +856,7 @@ namespace MTD.Services
           {
             // The bonus picked last time is excluded, so the same bonus never comes twice in a
             // row. Event-only bonuses count only while an event is on and not waiting to start.
-            var bonusList = BonusList.Where(x => x.BonusId != _lastBonusId && (!x.EventOnly || (ServerEventService.EventOn && !ServerEventService.IsEventWaitingStart())));
+            var bonusList = BonusList.Where(x => x.BonusId != _lastBonusId && (!x.EventOnly || (ServerEventService.EventOn && !ServerEventService.IsEventWaitingStart()))).ToList();
             float sumWeight = bonusList.Sum(x => x.Weight);
             float rand = UnityEngine.Random.value;
             // Weighted pick: scale a uniform value by the total weight, then walk the list
