@@ -534,7 +534,7 @@ namespace MTD.Managers {
             starList[ 2 ].sprite = sprite;
             starList[ 1 ].sprite = sprite;
             image.sprite = sprite;
-            starList[ 1 ].gameObject.SetActive( !( gachaLevel % 3 == 1 ) );
+            starList[ 1 ].gameObject.SetActive( gachaLevel % 3 != 1 );
             starList[ 2 ].gameObject.SetActive( gachaLevel % 3 == 0 );
         }
 
