@@ -195,9 +195,7 @@ namespace MTD.Managers {
             float width = Screen.safeArea.width;
             float height = Screen.safeArea.height;
 
-            Rect safeArea = new Rect( x, y, width, height );
-
-            return safeArea;
+            return new Rect( x, y, width, height );
         }
 
         public void UpdateToSafeRegion() {
@@ -688,8 +686,7 @@ namespace MTD.Managers {
         /// </summary>
         public void RemoveAllTowerRawSprite() {
             foreach( var iter in TowerSpriteDict ) {
-                var sprite = iter.Value;
-                Resources.UnloadAsset( sprite );
+                Resources.UnloadAsset( iter.Value );
             }
             TowerSpriteDict.Clear();
         }
