@@ -142,8 +142,8 @@ namespace MTD.Views
                 case 29:
                     // Counts obstacles that are not dead and shows that count over the total, e.g.
                     // 3 of 5 shows 3 and 5.
-                    int destroyedForceFieldsCount = ViewManager.MapView.ObstacleViewList.Where(x => !x.IsDead()).Count();
-                    TextOrgValue.text = destroyedForceFieldsCount.ToString();
+                    int standingForceFieldsCount = ViewManager.MapView.ObstacleViewList.Where(x => !x.IsDead()).Count();
+                    TextOrgValue.text = standingForceFieldsCount.ToString();
                     TextFinalValue.text = ViewManager.MapView.ObstacleViewList.Count.ToString();
                     break;
             }
