@@ -621,11 +621,11 @@ namespace MTD.Managers {
             }
             description = description.Replace( "[SKILL_PERCENTAGE]", "<color=#1ED1D8>" + Converters.FloatText( skillAmount ) + "</color>" );
 
-            var gachaDuration = userTower.TowerSkill.Duration;
+            var skillDuration = userTower.TowerSkill.Duration;
             if( userTower.Tower.GachaLevelBonusType == "SkillDuration" ) {
-                gachaDuration *= UserService.GetTowerGachaLevelMultiplier( userTower );
+                skillDuration *= UserService.GetTowerGachaLevelMultiplier( userTower );
             }
-            description = description.Replace( "[DURATION]", "<color=#1ED1D8>" + Converters.FloatText( gachaDuration ) + "</color>" );
+            description = description.Replace( "[DURATION]", "<color=#1ED1D8>" + Converters.FloatText( skillDuration ) + "</color>" );
 
             // Zero skill speed leaves [TIME] unreplaced and logs a warning.
             if( userTower.TowerSkill.Speed > 0 ) {
