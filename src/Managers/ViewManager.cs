@@ -802,8 +802,8 @@ namespace MTD.Managers {
         /// <summary>
         /// CanvasUI must carry a GraphicRaycaster. Disabling it stops all clicks on that canvas.
         /// </summary>
-        public void EnableGraphicRaycaster( bool flag ) {
-            CanvasUI.GetComponent<GraphicRaycaster>().enabled = flag;
+        public void EnableGraphicRaycaster( bool enable ) {
+            CanvasUI.GetComponent<GraphicRaycaster>().enabled = enable;
         }
 
         public void RefreshLanguage() {
