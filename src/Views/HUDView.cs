@@ -299,9 +299,9 @@ namespace MTD.Views
             // This always reads map 1, not the current map. The wave button becomes clickable once
             // that map has been completed at least once. ButtonScale is toggled together with the
             // Button so a disabled button also loses its press effect.
-            UserMap currentMapData = UserService.GetUserMap(1);
-            CurrentWaveButton.enabled = currentMapData.CompleteCount > 0;
-            CurrentWaveButton.GetComponent<ButtonScale>().enabled = currentMapData.CompleteCount > 0;
+            UserMap firstUserMap = UserService.GetUserMap(1);
+            CurrentWaveButton.enabled = firstUserMap.CompleteCount > 0;
+            CurrentWaveButton.GetComponent<ButtonScale>().enabled = firstUserMap.CompleteCount > 0;
         }
 
         public void OnActionTypeChanged()
