@@ -518,9 +518,9 @@ namespace MTD.Views
                 // 照着之前的逻辑 _lastOnEvent只有大于0的时候才会显示最后一个event
                 if (_lastOnEvent > 0)
                 {
-                    UserEvent event1 = UserService.GetCanSummonEventTower();
+                    UserEvent summonableEvent = UserService.GetCanSummonEventTower();
                     
-                    if (event1 == null || event1.EventId != _lastOnEvent)
+                    if (summonableEvent == null || summonableEvent.EventId != _lastOnEvent)
                     {
                         _lastOnEvent = 0;
                     }
