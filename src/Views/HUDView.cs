@@ -138,8 +138,8 @@ namespace MTD.Views
             EarnCoinBuff = UserService.GetUserBonus("EarnCoinBuff");
             // Skill 27 feeds MasterDamageBuff and skill 26 feeds MasterEarnCoinBuff. Their Level
             // decides whether the master-map containers are shown.
-            MasterDamageBuff = UserService.GetUserPlayerSkill(27);
-            MasterEarnCoinBuff = UserService.GetUserPlayerSkill(26);
+            MasterDamageBuff = UserService.GetUserPlayerSkill((int)PlayerSkillConst.MASTER_DAMAGE_BONUS);
+            MasterEarnCoinBuff = UserService.GetUserPlayerSkill((int)PlayerSkillType.CoinWave);
 
             AddDisposable(PropertyWeakSubscription.Subscribe<UserData, long>(UserData, () => UserData.UserGem,
                 OnUserGemChanged));
