@@ -1,11 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
+using MTD.Business;
+using MTD.Models;
+using UnityEngine;
+using Melsatra;
 
 namespace MTD.Services
 {
 	public partial class UserService : IUserService
 	{	
-		[MTD.Models.Preload]
-		public MTD.Business.UserStats UserStats
+		[Preload]
+		public UserStats UserStats
 		{
 			get
 			{
@@ -13,11 +20,11 @@ namespace MTD.Services
 				{
 					// Only the first stored row is used. When the table is empty, a default row is
 					// created and stored, so the property is never null after the first read.
-					_UserStats = MTD.Models.UserStatsDao.GetAll().ToList().FirstOrDefault();
+					_UserStats = UserStatsDao.GetAll().ToList().FirstOrDefault();
 					
 					if (_UserStats == null)
 					{					
-						_UserStats = new MTD.Business.UserStats
+						_UserStats = new UserStats
 						{
 							UsedCheat = false,
 							RetryCount = 0,
@@ -33,7 +40,7 @@ namespace MTD.Services
 							SellerBundleShow = false,
 						};
 					
-						MTD.Models.UserStatsDao.Create(_UserStats);
+						UserStatsDao.Create(_UserStats);
 					}
 				}
 			
@@ -48,7 +55,7 @@ namespace MTD.Services
 			if (!UserStats.UsedCheat)
 			{
 				UserStats.UsedCheat = true;
-				MTD.Models.UserStatsDao.Save(UserStats);
+				UserStatsDao.Save(UserStats);
 			}
 		}
 		
@@ -57,14 +64,14 @@ namespace MTD.Services
 			if (!UserStats.EnabledGameSpeed)
 			{
 				UserStats.EnabledGameSpeed = true;
-				MTD.Models.UserStatsDao.Save(UserStats);
+				UserStatsDao.Save(UserStats);
 			}
 		}
 		
 		public void UpdateEnemyKillCount(int count)
 		{
 			UserStats.EnemyKillCount += count;
-			MTD.Models.UserStatsDao.Save(UserStats);
+			UserStatsDao.Save(UserStats);
 		}
 		
 		public void EnableSellerBundleShow()
@@ -72,7 +79,7 @@ namespace MTD.Services
 			if (!UserStats.SellerBundleShow)
 			{
 				UserStats.SellerBundleShow = true;
-				MTD.Models.UserStatsDao.Save(UserStats);
+				UserStatsDao.Save(UserStats);
 			}
 		}
 		
@@ -81,7 +88,7 @@ namespace MTD.Services
 			if (!UserStats.EarnFBLoginGem)
 			{
 				UserStats.EarnFBLoginGem = true;
-				MTD.Models.UserStatsDao.Save(UserStats);
+				UserStatsDao.Save(UserStats);
 			}
 		}
 		
@@ -151,7 +158,7 @@ namespace MTD.Services
 					}
 					break;
 				}
-				MTD.Models.UserStatsDao.Save(UserStats);
+				UserStatsDao.Save(UserStats);
 			}
 		}
 		
@@ -165,7 +172,7 @@ namespace MTD.Services
 			}
 			
 			string eventName = TapjoyEvent.GetIapBundleEventName(storeProductId);
-			MTD.Business.UserStoreProductBundle permanentUserStoreProductBundle = GetUserStoreProductBundle(301);
+			UserStoreProductBundle permanentUserStoreProductBundle = GetUserStoreProductBundle(301);
 			
 			// 301 and 304 are tracked only once their own condition holds: 301 is purchased, or
 			// game speed is enabled for 304.
@@ -185,7 +192,7 @@ namespace MTD.Services
 						if (UserStats.SellerBundleShow || UserStats.EnabledGameSpeed)
 						{
 							UserStats.LogIapAB = true;
-							MTD.Models.UserStatsDao.Save(UserStats);
+							UserStatsDao.Save(UserStats);
 							// Bit flags: A is whether bundle 301 is purchased and B is whether
 							// game speed is enabled. For example, "A1B0" means 301 is bought and
 							// speed is off.
@@ -198,7 +205,7 @@ namespace MTD.Services
 			else
 			{
 				string detail = string.Format("A{0}B{1}", permanentUserStoreProductBundle.Purchased ? 1 : 0, UserStats.EnabledGameSpeed ? 1 : 0);
-				MTD.Business.UserStoreProductBundle userStoreProductBundle = GetUserStoreProductBundle(storeProductId);
+				UserStoreProductBundle userStoreProductBundle = GetUserStoreProductBundle(storeProductId);
 				
 				if (storeProductId == 305)
 				{
@@ -221,12 +228,12 @@ namespace MTD.Services
 					}
 					else if (UserStats.EnabledGameSpeed)
 					{
-						MTD.Business.UserStoreProductBundle storeBundle305 = GetUserStoreProductBundle(305);
+						UserStoreProductBundle storeBundle305 = GetUserStoreProductBundle(305);
 						detail = string.Format("{0}D{1}C{2}", detail, storeBundle305.Purchased ? 1 : 0, userStoreProductBundle.Purchased ? 1 : 0);
 					}
 					else
 					{
-						MTD.Business.UserStoreProductBundle storeBundle306 = GetUserStoreProductBundle(306);
+						UserStoreProductBundle storeBundle306 = GetUserStoreProductBundle(306);
 						detail = string.Format("{0}E{1}C{2}", detail, storeBundle306.Purchased ? 1 : 0, userStoreProductBundle.Purchased ? 1 : 0);
 					}
 					
@@ -234,7 +241,7 @@ namespace MTD.Services
 				}
 				else if (storeProductId == 303)
 				{
-					MTD.Business.UserStoreProductBundle storeBundle302 = GetUserStoreProductBundle(302);
+					UserStoreProductBundle storeBundle302 = GetUserStoreProductBundle(302);
 					// C is bundle 302 and F is this bundle. The pair is added after the same
 					// 301/speed/306 choice, as in "A1B0C1F0".
 					string detail303 = string.Format("C{0}F{1}", storeBundle302.Purchased ? 1 : 0, userStoreProductBundle.Purchased ? 1 : 0);
@@ -245,12 +252,12 @@ namespace MTD.Services
 					}
 					else if (UserStats.EnabledGameSpeed)
 					{
-						MTD.Business.UserStoreProductBundle storeBundle305 = GetUserStoreProductBundle(305);
+						UserStoreProductBundle storeBundle305 = GetUserStoreProductBundle(305);
 						detail = string.Format("{0}D{1}{2}", detail, storeBundle305.Purchased ? 1 : 0, detail303);
 					}
 					else
 					{
-						MTD.Business.UserStoreProductBundle storeBundle306 = GetUserStoreProductBundle(306);
+						UserStoreProductBundle storeBundle306 = GetUserStoreProductBundle(306);
 						detail = string.Format("{0}E{1}{2}", detail, storeBundle306.Purchased ? 1 : 0, detail303);
 					}
 					
@@ -262,8 +269,8 @@ namespace MTD.Services
 	
 	public partial class UserService : IUserService
 	{		
-        [MTD.Models.Preload]
-        public MTD.Business.UserData UserData
+        [Preload]
+        public UserData UserData
         {
             get
             {
@@ -271,11 +278,11 @@ namespace MTD.Services
                 {
                     // As with UserStats, only the first row is used, and an empty table gets a new
                     // row built from InitialConfig and general config.
-                    _UserData = MTD.Models.UserDataDao.GetAll().ToList().FirstOrDefault();
+                    _UserData = UserDataDao.GetAll().ToList().FirstOrDefault();
                     
                     if (_UserData == null)
                     {                      
-                        _UserData = new MTD.Business.UserData 
+                        _UserData = new UserData 
                         {
                             CurrentMapId = 1,
                             UserCoin = InitialConfig.InitialCoin,
@@ -291,7 +298,7 @@ namespace MTD.Services
                             UserEnergy = (int)GetGeneralConfig("MaximumEnergyCount"),
                         };
                         
-                        MTD.Models.UserDataDao.Create(_UserData);
+                        UserDataDao.Create(_UserData);
                     }
                     else if (_UserData.ActionType == "WaveActive" || _UserData.ActionType == "WaitForNpc")
                     {
@@ -309,21 +316,21 @@ namespace MTD.Services
             // and every later call returns false.
             if (!UserData.Inited)
             {
-                UserData.LaunchTime = System.DateTime.Now;
-                UserData.SignOutTime = System.DateTime.Now;
-                UserData.LaunchVersion = Melsatra.ApplicationDetails.CurrentDetails.ApplicationVersion;
+                UserData.LaunchTime = DateTime.Now;
+                UserData.SignOutTime = DateTime.Now;
+                UserData.LaunchVersion = ApplicationDetails.CurrentDetails.ApplicationVersion;
                 UserData.Inited = true;
-                MTD.Models.UserDataDao.Save(UserData);
-                UnityEngine.PlayerPrefs.SetFloat("music_volume", 1.0f);
-                UnityEngine.PlayerPrefs.SetFloat("sound_volume", 1.0f);
-                UnityEngine.PlayerPrefs.SetFloat("notification_enabled", 1.0f);
+                UserDataDao.Save(UserData);
+                PlayerPrefs.SetFloat("music_volume", 1.0f);
+                PlayerPrefs.SetFloat("sound_volume", 1.0f);
+                PlayerPrefs.SetFloat("notification_enabled", 1.0f);
 				
 				Common.EnableLogIapBundle();
 				
 				TapjoyService.TrackEvent("IapPack_Start");
                 
                 // This writes the volume and notification defaults set above to disk right away.
-                UnityEngine.PlayerPrefs.Save();
+                PlayerPrefs.Save();
                 return true;
             }
             return false;
@@ -335,11 +342,11 @@ namespace MTD.Services
             {
                 return true;
             }
-            else if (System.DateTime.Now.Day != UserData.LastFBShare.Day)
+            else if (DateTime.Now.Day != UserData.LastFBShare.Day)
             {
                 return true;
             }
-            else if ((System.DateTime.Now - UserData.LastFBShare).Days >= 1)
+            else if ((DateTime.Now - UserData.LastFBShare).Days >= 1)
             {
                 return true;
             }
@@ -350,9 +357,9 @@ namespace MTD.Services
         public void UpdateFBShare(int count)
         {
             UserStats.ShareFBCount += count;
-            MTD.Models.UserStatsDao.Save(UserStats);
-            UserData.LastFBShare = System.DateTime.Now;
-            MTD.Models.UserDataDao.Save(UserData);
+            UserStatsDao.Save(UserStats);
+            UserData.LastFBShare = DateTime.Now;
+            UserDataDao.Save(UserData);
         }
        
         public void InitUserData()
@@ -364,9 +371,9 @@ namespace MTD.Services
         
         public void UpdateSignOutTime()
         {
-            UserData.SignOutTime = System.DateTime.Now;
-            UserData.GameTime = Melsatra.GameTime.CurrentGameTime;
-            MTD.Models.UserDataDao.Save(UserData); 
+            UserData.SignOutTime = DateTime.Now;
+            UserData.GameTime = GameTime.CurrentGameTime;
+            UserDataDao.Save(UserData); 
         }
 		
 		public bool CanSpendCurrency(string currencyType, long amount)
@@ -454,14 +461,14 @@ namespace MTD.Services
 				// earning can never remove it.
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("spend coin negative amount: "+amount);
+					Debug.LogWarning("spend coin negative amount: "+amount);
 					return;
 				}
 				
 				// The balance is not checked here; the caller checks CanSpendCoin first or the
 				// balance can go below zero. The same holds for every Spend method.
 				UserData.UserCoin -= amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
 		}
 		
@@ -471,12 +478,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("earn coin negative amount: "+amount);
+					Debug.LogWarning("earn coin negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserCoin += amount;		
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
 		}
 		
@@ -491,12 +498,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("spend gem negative amount: "+amount);
+					Debug.LogWarning("spend gem negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserGem -= amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
 		}
 		
@@ -506,12 +513,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("earn gem negative amount: "+amount);
+					Debug.LogWarning("earn gem negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserGem += amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
 		}
         
@@ -526,12 +533,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("spend orb negative amount: "+amount);
+					Debug.LogWarning("spend orb negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserOrb -= amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
         }
         
@@ -541,12 +548,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("earn orb negative amount: "+amount);
+					Debug.LogWarning("earn orb negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserOrb += amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
         }
         
@@ -561,12 +568,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("spend power stone negative amount: "+amount);
+					Debug.LogWarning("spend power stone negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserPowerStone -= amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
         }
         
@@ -576,12 +583,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("earn power stone negative amount: "+amount);
+					Debug.LogWarning("earn power stone negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserPowerStone += amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
         }
 		
@@ -596,12 +603,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("spend evolution stone negative amount: "+amount);
+					Debug.LogWarning("spend evolution stone negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserEvolutionStone -= amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
 		}
 		
@@ -611,12 +618,12 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("earn evolution stone negative amount: "+amount);
+					Debug.LogWarning("earn evolution stone negative amount: "+amount);
 					return;
 				}
 				
 				UserData.UserEvolutionStone += amount;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
 		}
 		
@@ -633,7 +640,7 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("spend master coin negative amount: "+amount);
+					Debug.LogWarning("spend master coin negative amount: "+amount);
 					return;
 				}
 				
@@ -647,7 +654,7 @@ namespace MTD.Services
 			{
 				if (amount < 0)
 				{
-					UnityEngine.Debug.LogWarning("earn master coin negative amount: "+amount);
+					Debug.LogWarning("earn master coin negative amount: "+amount);
 					return;
 				}
 				
@@ -695,7 +702,7 @@ namespace MTD.Services
 				{
 					userWave.HeroEnemyCollectCount = 0;
 					userWave.SpecialEnemyCollectCount = 0;
-					MTD.Models.UserWaveDao.Save(userWave);
+					UserWaveDao.Save(userWave);
 				}
 			}
 			
@@ -710,25 +717,25 @@ namespace MTD.Services
 					retryBonus.Amount = GetGeneralConfig("RetryBonusAmount");
 					retryBonus.RemainWave = (int)GetGeneralConfig("RetryBonusWaveCount");
 					UserBonusDamage = GetUserBonusAmount("DamageBuff");
-					MTD.Models.UserBonusDao.Save(retryBonus);
+					UserBonusDao.Save(retryBonus);
 				}
 			}
 
 			UpdateGameAction("TowerSetup");
-			MTD.Models.UserDataDao.Save(UserData);
+			UserDataDao.Save(UserData);
 		}
 		
 		public void RefreshFreeRetryCooldown()
 		{
 			UserData.FreeRetryRemainTime = (int)GetGeneralConfig("FreeRetryCooldown");
-			MTD.Models.UserDataDao.Save(UserData);
+			UserDataDao.Save(UserData);
 		}
 		
 		public void RestoreEnergy()
 		{
 			UserData.UserEnergy = (int)GetGeneralConfig("MaximumEnergyCount");
 			UserData.EnergyRemainTime = 0;
-			MTD.Models.UserDataDao.Save(UserData);
+			UserDataDao.Save(UserData);
 		}
 		
 		public void UseEnergy()
@@ -747,13 +754,13 @@ namespace MTD.Services
 			}
 			
 			UserData.UserEnergy--;
-			MTD.Models.UserDataDao.Save(UserData);
+			UserDataDao.Save(UserData);
 		}
 		
 		public void IncrementInviteCount()
 		{
 			UserData.InviteRewardCount++;
-			MTD.Models.UserDataDao.Save(UserData);
+			UserDataDao.Save(UserData);
 		}
 		
 		public void UpdateGameAction(string actionType)
@@ -761,7 +768,7 @@ namespace MTD.Services
 			lock (_gameActionLock)
 			{
 				UserData.ActionType = actionType;
-				MTD.Models.UserDataDao.Save(UserData);
+				UserDataDao.Save(UserData);
 			}
 			
 			// Only WaveActive and WaveLose commit the unit of work and the database. Every other
@@ -779,15 +786,15 @@ namespace MTD.Services
 	{
 		/* general config start */
 		
-		[MTD.Models.Preload]
-		protected System.Collections.Generic.Dictionary<string, MTD.Business.GeneralConfig> GeneralConfigDict
+		[Preload]
+		protected Dictionary<string, GeneralConfig> GeneralConfigDict
 		{
 			get
 			{
 				if (_GeneralConfigDict == null)
 				{				
 					// ToDictionary throws if two rows share a Key.
-					_GeneralConfigDict = MTD.Models.GeneralConfigDao.GetAll().ToDictionary(x => x.Key);
+					_GeneralConfigDict = GeneralConfigDao.GetAll().ToDictionary(x => x.Key);
 				}
 				return _GeneralConfigDict;
 			}
@@ -802,7 +809,7 @@ namespace MTD.Services
 			
 			// A missing key yields 0 rather than an exception. For example, a missing
 			// MaximumEnergyCount gives a new player 0 energy.
-			UnityEngine.Debug.Log("general config "+key+" not found!");
+			Debug.Log("general config "+key+" not found!");
 			return 0;
 		}
 		
@@ -845,8 +852,8 @@ namespace MTD.Services
 			return GetGeneralConfig(key);
 		}
 		
-		[MTD.Models.Preload]
-		public MTD.Business.InitialConfig InitialConfig
+		[Preload]
+		public InitialConfig InitialConfig
 		{					
 			get
 			{
@@ -854,7 +861,7 @@ namespace MTD.Services
                 {
                     // First() throws when the InitialConfig table is empty. That table must have a
                     // row before UserData is created.
-                    _InitialConfig = MTD.Models.InitialConfigDao.GetAll().ToList().First();
+                    _InitialConfig = InitialConfigDao.GetAll().ToList().First();
                 }
                 return _InitialConfig;
             }
@@ -886,8 +893,8 @@ namespace MTD.Services
 	
 	public partial class UserService : IUserService
 	{
-		[MTD.Models.Preload]
-		public System.Collections.Generic.Dictionary<int, MTD.Business.Enemy> EnemyDict
+		[Preload]
+		public Dictionary<int, Enemy> EnemyDict
 		{
 			get
 			{
@@ -895,7 +902,7 @@ namespace MTD.Services
 				{
 					// ToDictionary throws on a duplicate EnemyId. Skills are attached once here,
 					// so skill rows added later are not picked up while this dictionary is cached.
-					_EnemyDict = MTD.Models.EnemyDao.GetAll().ToDictionary(x => x.EnemyId);
+					_EnemyDict = EnemyDao.GetAll().ToDictionary(x => x.EnemyId);
 					
 					foreach (var enemy in _EnemyDict.Values)
 					{
@@ -909,7 +916,7 @@ namespace MTD.Services
 			}
 		}
 		
-		public MTD.Business.Enemy GetEnemy(int enemyId)
+		public Enemy GetEnemy(int enemyId)
 		{
 			if (EnemyDict.ContainsKey(enemyId))
 			{
@@ -922,14 +929,14 @@ namespace MTD.Services
 	
 	public partial class UserService : IUserService
 	{
-		[MTD.Models.Preload]
-		public System.Collections.ObjectModel.ObservableDictionary<int, MTD.Business.UserEnemy> UserEnemyDict
+		[Preload]
+		public ObservableDictionary<int, UserEnemy> UserEnemyDict
 		{
 			get
 			{
 				if (_UserEnemyDict == null)
 				{
-					_UserEnemyDict = new System.Collections.ObjectModel.ObservableDictionary<int, MTD.Business.UserEnemy>(MTD.Models.UserEnemyDao.GetAll().ToDictionary(x => x.EnemyId));
+					_UserEnemyDict = new ObservableDictionary<int, UserEnemy>(UserEnemyDao.GetAll().ToDictionary(x => x.EnemyId));
 					
 					foreach (var userEnemy in _UserEnemyDict.Values)
 					{
@@ -942,7 +949,7 @@ namespace MTD.Services
 			}
 		}
 		
-		public MTD.Business.UserEnemy GetUserEnemy(int enemyId)
+		public UserEnemy GetUserEnemy(int enemyId)
 		{
 			if (UserEnemyDict.ContainsKey(enemyId))
 			{
@@ -962,21 +969,21 @@ namespace MTD.Services
 				
 				if (userEnemy == null)
 				{
-					userEnemy = new MTD.Business.UserEnemy
+					userEnemy = new UserEnemy
 					{
 						EnemyId = enemy.EnemyId,
 						IsUnlocked = false,
 						IsNew = false,
 					};
 					
-					MTD.Models.UserEnemyDao.Create(userEnemy);
+					UserEnemyDao.Create(userEnemy);
 					UserEnemyDict.Add(enemy.EnemyId, userEnemy);
 					userEnemy.Enemy = enemy;
 				}
 			}
 		}
 		
-		public MTD.Business.UserEnemy GetPrevEnemy(MTD.Business.UserEnemy userEnemy)
+		public UserEnemy GetPrevEnemy(UserEnemy userEnemy)
 		{
 			// The list is rebuilt on every call from unlocked, non-Static enemies sorted by Order.
 			// It must not be empty, because First() throws. The order wraps around, so with A, B,
@@ -991,7 +998,7 @@ namespace MTD.Services
 			return _unlockedEnemyList[_unlockedEnemyList.IndexOf(userEnemy) - 1];
 		}
 		
-		public MTD.Business.UserEnemy GetNextEnemy(MTD.Business.UserEnemy userEnemy)
+		public UserEnemy GetNextEnemy(UserEnemy userEnemy)
 		{
 			_unlockedEnemyList = UserEnemyDict.Values.Where(x => x.IsUnlocked && x.Enemy.EnemyType != "Static").OrderBy(x => x.Enemy.Order).ToList();
 	
@@ -1004,40 +1011,40 @@ namespace MTD.Services
 			return _unlockedEnemyList[_unlockedEnemyList.IndexOf(userEnemy) + 1];
 		}
 		
-		public void UnlockUserEnemy(MTD.Business.UserEnemy userEnemy)
+		public void UnlockUserEnemy(UserEnemy userEnemy)
 		{
 			if (!userEnemy.IsUnlocked)
 			{
 				// A newly unlocked enemy stays flagged as new until ReadUserEnemy clears the flag.
 				userEnemy.IsNew = true;
 				userEnemy.IsUnlocked = true;
-				MTD.Models.UserEnemyDao.Save(userEnemy);
+				UserEnemyDao.Save(userEnemy);
 			}
 		}
 		
-		public void ReadUserEnemy(MTD.Business.UserEnemy userEnemy)
+		public void ReadUserEnemy(UserEnemy userEnemy)
 		{
 			if (userEnemy.IsNew)
 			{
 				userEnemy.IsNew = false;
-				MTD.Models.UserEnemyDao.Save(userEnemy);
+				UserEnemyDao.Save(userEnemy);
 			}
 		}
 		
-		[MTD.Models.Preload]
-		public System.Collections.Generic.List<MTD.Business.EnemySkill> EnemySkillList
+		[Preload]
+		public List<EnemySkill> EnemySkillList
 		{
 			get
 			{
 				if (_EnemySkillList == null)
 				{
-					_EnemySkillList = MTD.Models.EnemySkillDao.GetAll().ToList();
+					_EnemySkillList = EnemySkillDao.GetAll().ToList();
 				}
 				return _EnemySkillList;
 			}
 		}
 		
-		public System.Collections.Generic.IEnumerable<MTD.Business.EnemySkill> GetEnemySkill(int enemyId)
+		public IEnumerable<EnemySkill> GetEnemySkill(int enemyId)
 		{
 			return EnemySkillList.Where(x => x.EnemyId == enemyId);
 		}
@@ -1052,21 +1059,21 @@ namespace MTD.Services
 
 	public partial class UserService : IUserService
 	{
-		[MTD.Models.Preload]
-		public System.Collections.Generic.Dictionary<int, MTD.Business.Event> EventDictionary
+		[Preload]
+		public Dictionary<int, Event> EventDictionary
 		{
 			get
 			{
 				if (_eventDictionary == null)
 				{
-					_eventDictionary = MTD.Models.EventDao.GetAll().ToDictionary(x => x.EventId);
+					_eventDictionary = EventDao.GetAll().ToDictionary(x => x.EventId);
 				}
 				
 				return _eventDictionary;
 			}
 		}
 		
-		private MTD.Business.Event GetEvent(int eventId)
+		private Event GetEvent(int eventId)
 		{
 			if (EventDictionary.ContainsKey(eventId))
 			{
@@ -1079,21 +1086,21 @@ namespace MTD.Services
     
     public partial class UserService : IUserService
     {
-        [MTD.Models.Preload]
-        public System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, MTD.Business.UltraEnemyRate>> RateTypeToMapIdDictionary
+        [Preload]
+        public Dictionary<int, Dictionary<int, UltraEnemyRate>> RateTypeToMapIdDictionary
         {
             get
             {
                 if (_rateTypeToMapIdDictionary == null)
                 {
-                    _rateTypeToMapIdDictionary = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, MTD.Business.UltraEnemyRate>>();
-                    var ultraEnemyRates = MTD.Models.UltraEnemyRateDao.GetAll();
+                    _rateTypeToMapIdDictionary = new Dictionary<int, Dictionary<int, UltraEnemyRate>>();
+                    var ultraEnemyRates = UltraEnemyRateDao.GetAll();
                     
                     foreach (var ultraEnemyRate in ultraEnemyRates)
                     {
                         if (!_rateTypeToMapIdDictionary.ContainsKey(ultraEnemyRate.RateType))
                         {
-                            _rateTypeToMapIdDictionary[ultraEnemyRate.RateType] = new System.Collections.Generic.Dictionary<int, MTD.Business.UltraEnemyRate>();
+                            _rateTypeToMapIdDictionary[ultraEnemyRate.RateType] = new Dictionary<int, UltraEnemyRate>();
                         }
 
                         // Rates are grouped by RateType, then MapId. A later row with the same
