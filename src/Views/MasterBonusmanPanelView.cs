@@ -117,8 +117,8 @@ namespace MTD.Views
                 // Skill 29 shows how many obstacles are not dead against how many there are in
                 // total.
                 case 29:
-                    int destroyed = ViewManager.MapView.ObstacleViewList.Where(x => !x.IsDead()).Count();
-                    TextOrgValue.text = destroyed.ToString();
+                    int aliveObstacleCount = ViewManager.MapView.ObstacleViewList.Where(x => !x.IsDead()).Count();
+                    TextOrgValue.text = aliveObstacleCount.ToString();
 
                     TextFinalValue.text = ViewManager.MapView.ObstacleViewList.Count.ToString();
                     break;
