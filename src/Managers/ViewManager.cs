@@ -831,9 +831,9 @@ namespace MTD.Managers {
             FBLoginPanelView.Init( ( bool logined, FBSaveDataInfo data ) => {
                 if( skipSuccessPanel == false ) {
                     if( logined ) {
-                        UserService.TapjoyTrackEvent( "FacebookLogin_Success", 1, 0, "fbLoginPanel" );
+                        UserService.TapjoyTrackEvent( TapjoyEvent.FacebookLoginSuccess, 1, 0, "fbLoginPanel" );
                     } else {
-                        UserService.TapjoyTrackEvent( "FacebookLogin_Fail", 1, 0, "fbLoginPanel" );
+                        UserService.TapjoyTrackEvent( TapjoyEvent.FacebookLoginFail, 1, 0, "fbLoginPanel" );
                     }
                 }
                 if( logined == false ) {

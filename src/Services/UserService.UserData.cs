@@ -106,42 +106,42 @@ namespace MTD.Services
 				// still grow. The save below runs for every event name, including ones not listed.
 				switch (tapjoyEvent)
 				{
-				case "HighestWaveCompleted_":
+				case TapjoyEvent.HighestWaveCompleted:
 					if (!UserStats.UsedCheat)
 					{
-						TapjoyService.TrackEvent("HighestWaveCompleted_", value, value2);
+						TapjoyService.TrackEvent(TapjoyEvent.HighestWaveCompleted, value, value2);
 					}
 					break;
-				case "LoseWave_":
+				case TapjoyEvent.LoseWave:
 					if (!UserStats.UsedCheat)
 					{
-						TapjoyService.TrackEvent("LoseWave_", value, value2);
+						TapjoyService.TrackEvent(TapjoyEvent.LoseWave, value, value2);
 					}
 					break;
-				case "RetryWave_":
+				case TapjoyEvent.RetryWave:
 					if (!UserStats.UsedCheat)
 					{
-						TapjoyService.TrackEvent("RetryWave_", value, value2);
+						TapjoyService.TrackEvent(TapjoyEvent.RetryWave, value, value2);
 					}
 					break;
-				case "OrbGachaCount_":
+				case TapjoyEvent.OrbGachaCount:
 					UserStats.OrbGachaCount += value;
 					break;
-				case "OrbGachaRareCount_":
+				case TapjoyEvent.OrbGachaRareCount:
 					UserStats.OrbGachaRareCount += value;
 					break;
-				case "GemGachaEpicCount_":
+				case TapjoyEvent.GemGachaEpicCount:
 					UserStats.GemGachaEpicCount += value;
 					break;
-				case "VideoRetryPlay_":
-				case "VideoRetryShow_":
+				case TapjoyEvent.VideoRetryPlay:
+				case TapjoyEvent.VideoRetryShow:
 					if (!UserStats.UsedCheat)
 					{
 						TapjoyService.TrackEvent(tapjoyEvent, value, value2);
 					}
 					break;
-				case "VideoBonusPlay_":
-				case "VideoBonusShow_":
+				case TapjoyEvent.VideoBonusPlay:
+				case TapjoyEvent.VideoBonusShow:
 					if (!UserStats.UsedCheat)
 					{
 						// The sent name is the event plus the type suffix, for example
@@ -150,8 +150,8 @@ namespace MTD.Services
 						TapjoyService.TrackEvent(eventName);
 					}
 					break;
-				case "FacebookLogin_Success":
-				case "FacebookLogin_Fail":
+				case TapjoyEvent.FacebookLoginSuccess:
+				case TapjoyEvent.FacebookLoginFail:
 					if (!UserStats.UsedCheat)
 					{
 						TapjoyService.TrackEventDetail(null, tapjoyEvent, type, 1);
@@ -327,7 +327,7 @@ namespace MTD.Services
 				
 				Common.EnableLogIapBundle();
 				
-				TapjoyService.TrackEvent("IapPack_Start");
+				TapjoyService.TrackEvent(TapjoyEvent.IapPackStart);
                 
                 // This writes the volume and notification defaults set above to disk right away.
                 PlayerPrefs.Save();
@@ -674,13 +674,13 @@ namespace MTD.Services
 				RemoveUserBonus(userBonus);
 			}
 			
-			TapjoyTrackEvent("LoseWave_", UserData.CurrentMapId, UserData.CurrentWave, string.Empty);
+			TapjoyTrackEvent(TapjoyEvent.LoseWave, UserData.CurrentMapId, UserData.CurrentWave, string.Empty);
 		}
 		
 		public void Retry(int retryWave, bool waveBonus = false)
 		{
 			// This is tracked before CurrentWave changes, so it reports the wave that was lost.
-			TapjoyTrackEvent("RetryWave_", UserData.CurrentMapId, UserData.CurrentWave, string.Empty);
+			TapjoyTrackEvent(TapjoyEvent.RetryWave, UserData.CurrentMapId, UserData.CurrentWave, string.Empty);
 			
 			foreach (var userPlayerSkill in UserPlayerSkillList)
 			{
