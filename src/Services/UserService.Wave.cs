@@ -379,9 +379,9 @@ namespace MTD.Services
 
                 // salesman
                 WaveConfig waveConfig = GetWaveConfig(UserData.CurrentWave, UserData.CurrentMapId);
-                // Set when the NPC action started a tutorial; when true, the next wave is not
+                // Set when an NPC comes; when true, the next wave is not
                 // auto-started below.
-                bool isTutorialShowingWave11 = false;
+                bool isNpcComing = false;
                 bool isSalesmanComing = false;
                 // The salesman takes priority over the bonus character. Forcing the bonus
                 // character suppresses the salesman even on a salesman wave.
@@ -390,7 +390,7 @@ namespace MTD.Services
                     if(!CheatForceBonusman)
                     {
                         this.UpdateGameAction("WaitForNpc");
-                        isTutorialShowingWave11 = this.UpdateSalesmanAction("Come");
+                        isNpcComing = this.UpdateSalesmanAction("Come");
                         isSalesmanComing = true;
                     }
                     
@@ -404,7 +404,7 @@ namespace MTD.Services
                     // forced. && binds before ||, so forcing skips the ad check but not the
                     // salesman check.
                     this.UpdateGameAction("WaitForNpc");
-                    isTutorialShowingWave11 = this.UpdateBonusmanAction("Come", false, true);
+                    isNpcComing = this.UpdateBonusmanAction("Come", false, true);
                 }
 
                 // Must run before CurrentWave changes, because master challenge rewards are read
@@ -442,7 +442,7 @@ namespace MTD.Services
                             StartMasterWaveWithSelection();
                             break;
                         default:
-                            if (isTutorialShowingWave11 == false 
+                            if (isNpcComing == false 
                                 && !CheckStartTutorial("Wave2Bubble") && !CheckStartTutorial("Wave3Bubble"))
                             {
                                 // Wave 11 may open a skill-upgrade tutorial instead, which holds
