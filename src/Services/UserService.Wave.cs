@@ -168,7 +168,7 @@ namespace MTD.Services
         /// </summary>
         public void EnemyEarnCoin(EnemyWave enemyWave)
         {
-            int earnCoinServerBonus = 1;
+            int coinSleepMultiplier = 1;
 
             if (CurrentMapType == "MasterChallenge")
             {
@@ -191,10 +191,10 @@ namespace MTD.Services
                 UserPlayerSkill userPlayerSkill = GetUserPlayerSkill((int)PlayerSkillType.CoinSleep);
                 if (userPlayerSkill != null && userPlayerSkill.Level > 0)
                 {
-                    earnCoinServerBonus = 2;
+                    coinSleepMultiplier = 2;
                 }
 
-                EarnCoin((int)((enemyWave.CoinDropAmount) * earnCoinBonus * earnCoinServerBonus));
+                EarnCoin((int)((enemyWave.CoinDropAmount) * earnCoinBonus * coinSleepMultiplier));
             }
 
             
