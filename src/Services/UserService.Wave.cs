@@ -203,9 +203,9 @@ namespace MTD.Services
         public int GetEnemyEarnOrb(EnemyWave enemyWave)
         {
             // Random.value covers 0 to 1 inclusive, so a chance of 1 always drops.
-            float dropChance = UnityEngine.Random.value;
+            float dropRoll = UnityEngine.Random.value;
 
-            if(dropChance <= enemyWave.OrbDropChance)
+            if(dropRoll <= enemyWave.OrbDropChance)
             {
                 return enemyWave.OrbDropAmount;
             }
@@ -215,9 +215,9 @@ namespace MTD.Services
 
         public int GetEnemyEarnGem(EnemyWave enemyWave)
         {
-            float dropChance = UnityEngine.Random.value;
+            float dropRoll = UnityEngine.Random.value;
 
-            if (dropChance <= enemyWave.GemDropChance)
+            if (dropRoll <= enemyWave.GemDropChance)
             {
                 int amount = 1;
 
@@ -235,9 +235,9 @@ namespace MTD.Services
 
         public int GetEnemyEarnEvoGem(EnemyWave enemyWave)
         {
-            float dropChance = UnityEngine.Random.value;
+            float dropRoll = UnityEngine.Random.value;
 
-            if (dropChance <= enemyWave.EvoGemDropChance)
+            if (dropRoll <= enemyWave.EvoGemDropChance)
             {
                 int amount = 1;
                 return amount;
