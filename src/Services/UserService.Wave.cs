@@ -239,8 +239,7 @@ namespace MTD.Services
 
             if (dropRoll <= enemyWave.EvoGemDropChance)
             {
-                int amount = 1;
-                return amount;
+                return 1;
             }
 
             return 0;
