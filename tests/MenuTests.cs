@@ -69,7 +69,7 @@ namespace MTD.Tests
 
                 // Power stones show once an Element map has been played.
                 user.SelectMap(5);
-                hud.UpdatePowerStoneContianer();
+                hud.UpdatePowerStoneContainer();
                 Assert.Contains("PowerStoneText: 200", game.Do("show"));
             }
         }

@@ -160,7 +160,7 @@ namespace MTD.Views
             AddDisposable(PropertyWeakSubscription.Subscribe<UserBonus, int>(EarnCoinBuff, () => EarnCoinBuff.RemainWave, OnEarnCoinBuffChanged));
             
             AddDisposable(PropertyWeakSubscription.Subscribe<UserPlayerSkill, int>(MasterDamageBuff, () => MasterDamageBuff.Level, OnUpdateMasterDamageBuff));
-            AddDisposable(PropertyWeakSubscription.Subscribe<UserPlayerSkill, int>(MasterEarnCoinBuff, () => MasterEarnCoinBuff.Level, OnUpdateMasterCornDropBuff));
+            AddDisposable(PropertyWeakSubscription.Subscribe<UserPlayerSkill, int>(MasterEarnCoinBuff, () => MasterEarnCoinBuff.Level, OnUpdateMasterCoinDropBuff));
 
             AddDisposable(PropertyWeakSubscription.Subscribe(UserService.UserStats, () => UserService.UserStats.EnabledGameSpeed,
                 RefreshGameSpeedButton));
@@ -186,11 +186,11 @@ namespace MTD.Views
 
             OnEventOnChanged();
             
-            OnUpdateMasterCornDropBuff();
+            OnUpdateMasterCoinDropBuff();
             OnUpdateMasterDamageBuff();
 
             UpdateCurrentWaveText();
-            UpdatePowerStoneContianer();
+            UpdatePowerStoneContainer();
 
             InitIAP();
 
@@ -206,12 +206,12 @@ namespace MTD.Views
             MasterDamageBuffContainer.SetActive(MasterDamageBuff.Level > 0);
         }
         
-        public void OnUpdateMasterCornDropBuff()
+        public void OnUpdateMasterCoinDropBuff()
         {
             MasterEarnCoinBuffContainer.SetActive(MasterEarnCoinBuff.Level > 0);
         }
         
-        public void UpdatePowerStoneContianer()
+        public void UpdatePowerStoneContainer()
         {
             PowerStoneContainer.gameObject.SetActive(UserService.CanPowerStoneShow());
         }

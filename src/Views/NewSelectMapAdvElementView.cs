@@ -107,13 +107,13 @@ namespace MTD.Views
         public override void OnNormalMapButtonClick()
         {
             base.OnNormalMapButtonClick();
-            ViewManager.HUDView.UpdatePowerStoneContianer();
+            ViewManager.HUDView.UpdatePowerStoneContainer();
         }
 
         public override void OnHardMapButtonClick()
         {
             base.OnHardMapButtonClick();
-            ViewManager.HUDView.UpdatePowerStoneContianer();
+            ViewManager.HUDView.UpdatePowerStoneContainer();
         }
 
         /// <summary>

@@ -42,13 +42,13 @@ namespace MTD.Views
             base.OnNormalMapButtonClick();
             // The base handler plays the click sound, then the HUD power-stone container is
             // refreshed.
-            ViewManager.HUDView.UpdatePowerStoneContianer();
+            ViewManager.HUDView.UpdatePowerStoneContainer();
         }
 
         public override void OnHardMapButtonClick()
         {
             base.OnHardMapButtonClick();
-            ViewManager.HUDView.UpdatePowerStoneContianer();
+            ViewManager.HUDView.UpdatePowerStoneContainer();
         }
 
         public void OnBtnNormalRankClick()
