@@ -82,7 +82,7 @@ namespace MTD.Services {
         public void InitUserTower() {
             // This creates and persists a row for every tower in TowerDict that has none, then
             // builds the group links.
-            var hasEvolutionTowerGoupIdList = new HashSet<int>();
+            var hasEvolutionTowerGroupIdSet = new HashSet<int>();
             foreach (var tower in TowerDict.Values) {
                 var userTower = GetUserTower(tower.TowerId);
                 if (userTower == null) {
@@ -134,11 +134,11 @@ namespace MTD.Services {
                 // once while this map lives; a second call fails on the first tower.
                 TowerToGroupIdDictionary.Add(tower.TowerId, tower.TowerGroup);
 
-                if (tower.EvolutionLevel > 1 && !hasEvolutionTowerGoupIdList.Contains(tower.TowerGroup)) {
-                    hasEvolutionTowerGoupIdList.Add(tower.TowerGroup);
+                if (tower.EvolutionLevel > 1 && !hasEvolutionTowerGroupIdSet.Contains(tower.TowerGroup)) {
+                    hasEvolutionTowerGroupIdSet.Add(tower.TowerGroup);
                 }
             }
-            _hasEvolutionTowerGroupIdList = hasEvolutionTowerGoupIdList.ToList();
+            _hasEvolutionTowerGroupIdList = hasEvolutionTowerGroupIdSet.ToList();
         }
 
         /// <summary>
